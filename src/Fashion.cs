@@ -1018,7 +1018,7 @@ public class FashionAttr:IComparable
     /// </summary>
     /// <param name="str_attr">属性字符串</param>
     /// <param name="realAttr">是否是实际加成属性</param>
-    public void InitAffectAttr(string str_attr, bool realAttr)
+    public void InitAffectAttr(string str_attr, bool realAttr = false)
     {
         if (str_attr == null) { return; }
         string[] data = str_attr.Split('|');

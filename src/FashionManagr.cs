@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Engine;
 using UnityEngine;
 using ComponentEngine;
 //时装管理

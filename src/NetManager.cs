@@ -343,6 +343,8 @@ public class NetManager
         ELogin = 2,
         EExit = 3,
         EPay = 4,
+        ACTION = ELogin,
+        ONLINE_TIME = EExit,
     }
 
     public class NetReq

@@ -139,6 +139,17 @@ public class S {
         string line = null;
         while ( ( line = r.ReadLine() ) != null )
         {
+            if ( key != null && val != null )
+            {
+                if ( !textTable.ContainsKey( key ) )
+                {
+                    textTable.Add( key, val );
+                }
+
+                key = null;
+                val = null;
+            }
+
             if ( line.StartsWith( "msgid \"" ) )
             {
                 // Removes the msgid prefix and the closing quote. A message that spans several
@@ -150,16 +161,10 @@ public class S {
             {
                 val = line.Substring( 8, line.Length - 9 );
             }
-            else if ( key != null && val != null )
-            {
-                if ( !textTable.ContainsKey( key ) )
-                {
-                    textTable.Add( key, val );
-                }
-
-                key = null;
-                val = null;
-            }
+        }
+        if ( key != null && val != null && !textTable.ContainsKey( key ) )
+        {
+            textTable.Add( key, val );
         }
 
         r.Close();

@@ -1,4 +1,3 @@
-using GUIFramework;
 using UnityEngine;
 public class SkillItem
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using Object = System.Object;
-using Engine.Utility;
 
 /// <summary>
 /// 商城数据

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using LuaInterface;
 using ICSharpCode.SharpZipLib.Zip;
-using Engine.Utility;
-using Engine;
 
 public class Method_A
 {
