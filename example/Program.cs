@@ -23,14 +23,7 @@ static class Program
 				Host.EchoLog = true;
 		}
 
-		Type control = Type.GetType("Control, Game");
-		if (control == null)
-		{
-			Console.WriteLine("Control is not in the build yet: nothing to start.");
-			return 0;
-		}
-		GameObject go = new GameObject("Control");
-		go.AddComponent(control);
+		new GameObject("Control").AddComponent<Control>();
 
 		string shown = null;
 		int n = 0;

@@ -179,6 +179,11 @@ namespace UnityEngine
 		{
 			Record("Texture", r, "");
 		}
+
+		public static void DrawTextureWithTexCoords(Rect r, Texture image, Rect texCoords)
+		{
+			Record("Texture", r, "");
+		}
 	}
 
 	public static partial class GUIUtility

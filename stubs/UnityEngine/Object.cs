@@ -302,12 +302,12 @@ namespace UnityEngine
 		{
 			if (destroyed)
 				return;
+			destroyed = true;
 			foreach (Transform child in trans.children.ToArray())
 				child.gameObject.DestroyNow();
 			foreach (Component c in components.ToArray())
 				c.DestroyNow();
 			trans.SetParent(null);
-			destroyed = true;
 			Host.objects.Remove(this);
 		}
 	}
