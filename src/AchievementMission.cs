@@ -145,6 +145,7 @@ public class AchievementMission:Mission
                     value = ChooseFubenGUI.GetSceneName(iNeed);
                     if (ChooseFubenGUI.IsSceneFinish(iNeed))
                     {
+                        iValue = iNeed;
                         State = MissionStatus.ECompleted;
                         strProgress = string.Format("<color=green>{0}</color>", ChooseFubenGUI.GetSceneName(iNeed));
                     }

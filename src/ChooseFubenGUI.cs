@@ -321,7 +321,7 @@ public class ChooseFubenGUI : IGUI
 		OpenSceneCompleteGUI();
 	}
 
-	//通关界面（夜间礼包关闭后直接到这里，那时还没结算）
+	//通关界面：关卡结束面板，其上显示星数与奖励（夜间礼包关闭后直接到这里，那时还没结算）
 	public static void OpenSceneCompleteGUI()
 	{
 		if (completeAwards == null)
@@ -333,15 +333,19 @@ public class ChooseFubenGUI : IGUI
 		{
 			text += "\n" + prop.strName + " x" + prop.iCurrStack;
 		}
-		text += "\n" + S._("点击确定返回主城。");
 		completeAwards = null;
-		Control.guiManager.OpenGUI(new ShowInfoGUI(new EndFubenQuestion(1), text, S._("通关成功")));
+		Control.guiManager.OpenGUI(new ActivityMainGUI());
+		Control.guiManager.OpenGUI(new ShowInfoGUI(true, text, S._("通关成功")));
 	}
 
+	//失败界面：关卡结束面板（变强、重玩、闯关、回城），有失败礼包时弹出
 	public static void OpenFailedFubenGUI()
 	{
 		SceneManager.hadFinishFuben = true;
-		Control.guiManager.OpenGUI(new ShowInfoGUI(new EndFubenQuestion(1), S._("挑战失败，点击确定返回主城。"), S._("挑战失败")));
+		Control.guiManager.OpenGUI(new ActivityMainGUI());
+		Control.guiManager.OpenGUI(new TipsInfoGUI(2f, S._("挑战失败，提升战力再来吧！")));
+		GiftTip tip = MyGiftTipManager.CheckTriggerGift(GiftTip.ETrigger.EFailScene, SceneManager.sceneCore.iBaseId.ToString());
+		MyGiftTipManager.OpenGiftGUI(S._("挑战失败"), tip);
 	}
 
 	/// <summary>
@@ -603,7 +607,7 @@ public class ChooseFubenGUI : IGUI
 		}
 	}
 
-	//进入关卡；战力低于建议战力时先打开提升战力（关掉它即进入）
+	//进入关卡；有进入关卡的礼包提示时先弹礼包，战力低于建议战力时先打开提升战力（关掉它们即进入）
 	private void EnterScene(Scene scene)
 	{
 		if (scene.iApp < 0)
@@ -612,7 +616,12 @@ public class ChooseFubenGUI : IGUI
 			return;
 		}
 		Control.guiManager.CloseGUI(GUI_ID);
-		if (PlayerManager.player.EuqipTotalScore < scene.iNeedPower)
+		GiftTip tip = MyGiftTipManager.CheckTriggerGift(GiftTip.ETrigger.EEnterScene, scene.iSceneID.ToString());
+		if (tip != null)
+		{
+			tip.OpenGiftUI(GUIDef.GetGuiNameById(GUI_ID), scene);	//关闭礼包即进入关卡
+		}
+		else if (PlayerManager.player.EuqipTotalScore < scene.iNeedPower)
 		{
 			Control.guiManager.OpenGUI(new RaiseForceGUI(scene));
 		}

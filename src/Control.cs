@@ -587,6 +587,7 @@ public class Control : MonoBehaviour
 		iLastGameStatus = gameStatus;
 		
 		gameStatus = STATUS_START_LOAD;
+		CURR_BAR_VALUE = 0;
 		if(isHadBeginGame)
 			sceneManager.SetLoadingScene(true);
 		sceneManager.FinishLoadBaseScene=false;
@@ -595,6 +596,7 @@ public class Control : MonoBehaviour
 	void LoadNullScene()
 	{
 		async_operation=null;
+		current_scene_info=null;
 		isLoadNullScene=true;
 		Application.LoadLevel("Null");
 

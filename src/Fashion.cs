@@ -821,9 +821,9 @@ public class Goods
     {
         if (free)
         {
-			// Negative ids were given a shared table icon and not a loaded one, so there is
+			// Ids below 10 were given a shared table icon and not a loaded one, so there is
 			// nothing to free.
-			if (iPropId < 0) { return; }
+			if (iPropId < 10) { return; }
 			if (null != icon)
 				Resource.FreeIcon(strIcon);
         }
@@ -888,9 +888,9 @@ public class Goods
                 return S._("元宝");
             case 2:
                 return S._("铜钱");
-            case 5:
-                return S._("世界BOSS币");
             case 4:
+                return S._("世界BOSS币");
+            case 5:
                 return S._("竞技币");
             default:
                 return string.Empty;
@@ -929,12 +929,12 @@ public class Goods
                     }
                 }
                 break;
-            case 5:
+            case 4:
                 {
                     //世界boss币
                 }
                 break;
-            case 4:
+            case 5:
                 {
                     // 竞技币
                 }

@@ -516,9 +516,9 @@ public class FashionGUI : IGUI,IPropModify
 
                 if (selectFashion.canLevelUp == true)
                 {
-                    // Past the star limit level the level-up button is shown grey and does
+                    // At the star limit level the level-up button is shown grey and does
                     // nothing.
-                    if (selectFashion.iLevel > selectFashion.iStarLimitLevel)
+                    if (selectFashion.iLevel >= selectFashion.iStarLimitLevel)
                     {
                         if (ShowType != EFashionType.EHead)
                         {

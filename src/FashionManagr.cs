@@ -129,7 +129,7 @@ public class FashionManagr
                         {
                             if (level > fashion.iLevel)
                             {
-                                tempInfo = string.Format(S._("{0} 等级达到<color=red> {1} </color>星"), fashion.strName,level);
+                                tempInfo = string.Format(S._("{0} 等级达到<color=red> {1} </color>级"), fashion.strName,level);
                             }
                         }
 
@@ -514,11 +514,8 @@ public class FashionManagr
                         }
                         found = true;
                         records.Add(j);
+                        break;
                     }
-                    // The inner loop always stops after the first next index it does not skip, so
-                    // only that one candidate is compared with currAttr[i]. A matching type at a
-                    // later position is left for the second pass instead.
-                    break;
                 }
                 if (!found)
                 {
@@ -528,8 +525,7 @@ public class FashionManagr
                 }
 
             }
-            // Second pass: next attributes left unpaired are added. The non-EAdd branch adds
-            // nextAttr minus itself, which is always zero, so it leaves the value unchanged.
+            // Second pass: next attributes left unpaired are added.
             for (int i = 0; i < nextAttr.Length; i++)
             {
                 if (records.Contains(i))
@@ -545,7 +541,7 @@ public class FashionManagr
                     }
                     else
                     {
-                        value += nextAttr[i].AffectValue - nextAttr[i].AffectValue;
+                        value += nextAttr[i].AffectValue;
                     }
                     attrAdded[nextAttr[i].eAttrType] = value;
                 }
@@ -625,6 +621,7 @@ public class FashionManagr
         fashion.CalcCurrAttr();
         CalcSingleFashionSumAttr(fashion.Type);
         SumAllFashionSumAttr();
+        Control.playerManager.CalcPlayersAttr();
         if (guiOpen )
         {
             if (fashion.starUpNeed != null)
@@ -632,8 +629,10 @@ public class FashionManagr
                 fashion.starUpNeed.LoadIcon(false);
                 fashion.canStarUp =  fashion.starUpNeed.Check();
             }
-            // starUpLimit has no null check here, unlike starUpNeed and levelUpLimit.
-            fashion.starUpLimit.Check();
+            if (fashion.starUpLimit != null)
+            {
+                fashion.starUpLimit.Check();
+            }
             if (fashion.levelUpNeed != null)
             {
                 fashion.levelUpNeed.LoadIcon(false);

@@ -1078,9 +1078,8 @@ public class FightGUI : MonoBehaviour
 		}
 			
 
-        // This assumes at least one quick skill. An empty list throws here when attacks are
-        // enabled.
-        if (quickSkillItems[0].iState >= 0)
+        // Slot 0 is drawn only when the bar holds a skill (a weapon without skills leaves it empty).
+        if (quickSkillItems.Count > 0 && quickSkillItems[0].iState >= 0)
         {
             skill_buttons[0].Draw(skillButtonRects[0], string.Empty);
             if (skillMarks[0].ColdDown)
@@ -1284,10 +1283,8 @@ public class FightGUI : MonoBehaviour
 	{
 		for (int i = 0; i < skillMarks.Length; i++)
 		{
-			// Nulling the marks does not recreate them. Later AddCurrSkillItem or ColdSkill calls
-			// dereference skillMarks[index] without a null check, while Update, Draw paths and
-			// GetSkillSurColdTime tolerate null.
-			skillMarks[i] = null;
+			// The marks stay: every slot is made ready at once.
+			skillMarks[i].SetColdTime(0f, 0f);
 		}
 	}
 	

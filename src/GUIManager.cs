@@ -123,6 +123,18 @@ public class GUIManager : MonoBehaviour
 		case (int)EGUIType.eStoreGUI:
 			OpenGUI(new StoreGUI(EStoreType.EGift));
 			break;
+		case 11:
+			OpenGUI(new ChooseFubenGUI());
+			break;
+		case 12:
+			OpenGUI(new DigGUI());
+			break;
+		case (int)GUIType.GUI_AWARD:
+			OpenGUI(new AwardGUI());
+			break;
+		case 8:		//死亡引导打开的复活：免费
+			OpenGUI(new ReliveGUI(true));
+			break;
 		default:
 			Debug.LogError("OpenGUIById: 未知界面 " + id + " (" + from + ")");
 			break;

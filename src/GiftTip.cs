@@ -139,7 +139,7 @@ public class GiftTip
 		List<int> cantBuyGift = new List<int> ();
 		for (int i = 0; i < giftList.Count; i++) {
 			csv = StoreManager.GetStoreById (giftList [i]);
-			if (csv.iMaxBuyTime != -1 && csv.iHadBuyTime >= csv.iMaxBuyTime) {
+			if (csv != null && csv.iMaxBuyTime != -1 && csv.iHadBuyTime >= csv.iMaxBuyTime) {
 				cantBuyGift.Add (giftList [i]);
 			} else {
 				continue;
@@ -197,10 +197,10 @@ public class GiftTip
 				//礼包购买状态
 				case ECondition.EStoreState:
 					// Reads the currently chosen StoreId, so ExistCanBuyGift should run first. An
-					// unknown store passes every remaining condition at once.
+					// unknown store passes this condition only.
 					StoreData tmpData = StoreManager.GetStoreById (StoreId);
 					if (tmpData == null) {
-						return true;
+						break;
 					}
 					if (int.Parse (Conditions [i].parms [0]) == 1) {
 						//购买过

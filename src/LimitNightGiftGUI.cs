@@ -216,8 +216,7 @@ public class LimitNightGiftGUI : IGUI , IPropModify
 				if(MyGUI.Button(guiRes.rects[8],S._("领    取"),CommonStyle.bigGreenSquareBtnStyle))
 				{
 					GUIEvent(ButtonDef.GUI_GIFT_DETAIL_BUY);
-					// Returning skips the matrix restore, so the rest of this frame is drawn with
-					// the button's scale.
+					GUI.matrix = transform;
 					return;
 				}
 			}
@@ -226,6 +225,7 @@ public class LimitNightGiftGUI : IGUI , IPropModify
 				if(MyGUI.Button(guiRes.rects[8],S._("前往获取"),CommonStyle.bigGreenSquareBtnStyle))
 				{
 					GUIEvent(ButtonDef.GUI_GIFT_OTHERGIFT);
+					GUI.matrix = transform;
 					return;
 				}
 			}

@@ -48,9 +48,10 @@ public static class MyGiftTipManager
 			file.Close();
 		}
 
-		// 存档格式 "提示Id,已弹出次数|…"
+		// 存档格式 "提示Id,已弹出次数|…"；换日时清掉昨天的次数
 		if (!sameDay)
 		{
+			SaveGiftTipState();
 			return;
 		}
 		string state = PlayerPrefs.GetString(RecordId.GIFT_TIP_STATE);

@@ -436,13 +436,10 @@ public class NightGiftGUI : IGUI, IPropModify
         }
     }
 
+    // Close runs closeEvent once this screen is freed, so a gift screen the callback opens is not
+    // the one CloseGUI finds.
     private void CloseSelf()
     {
-        if (closeEvent != null)
-        {
-            closeEvent();
-            closeEvent = null;
-        }
         Control.guiManager.CloseGUI(gdata.id);
     }
 

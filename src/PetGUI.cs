@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// 伙伴界面：列出全部伙伴（头像、名字、说明、状态），已拥有的可设为出战或休息（最多 PetManager.MAX_BATTLE_PET 个）。
-/// 嵌在活动主界面里时（embedded）画在父界面的组内，没有关闭按钮。
+/// 嵌在活动主界面里时（embedded）画在父界面的组内（与独立打开时同一位置，不压住父界面的页签），没有关闭按钮。
 /// </summary>
 public class PetGUI : IGUI, IPropModify
 {
@@ -29,7 +29,7 @@ public class PetGUI : IGUI, IPropModify
 		gdata = new GuiData();
 		gdata.isShow = false;
 		gdata.id = GUI_ID;
-		guiRes = isEmbedded ? new GUIResource("PetGUI", true, 0, 0) : new GUIResource("PetGUI");
+		guiRes = new GUIResource("PetGUI");
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;
 		gdata.x = guiRes.ox;

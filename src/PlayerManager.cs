@@ -196,15 +196,16 @@ public class PlayerManager
 	/// </summary>
 	public void LoadRecordData()
 	{
-		//"等级,经验,世界BOSS币,竞技币"
+		//"等级,经验,世界BOSS币,竞技币"；货币存的是加了存档掩码的值（与 Record 的掩码方式相同）
+		int mask = GetSavedInt(RecordId.PLAYER_MONEY_RANDOM);
 		string[] attr = PlayerPrefs.GetString(RecordId.PLAYER_ATTR_DATA).Split(',');
 		player.Level = Math.Max(1, ParseInt(attr, 0));
 		player.CurExperience = ParseInt(attr, 1);
-		currRecord.BossMoney = ParseInt(attr, 2);
-		currRecord.AthleticsMoney = ParseInt(attr, 3);
+		currRecord.BossMoney = ParseInt(attr, 2) - mask;
+		currRecord.AthleticsMoney = ParseInt(attr, 3) - mask;
 
-		currRecord.Coins = GetSavedInt(RecordId.PLAYER_CURR_COINS);
-		currRecord.Ingot = GetSavedInt(RecordId.PLAYER_CURR_INGOT);
+		currRecord.Coins = GetSavedInt(RecordId.PLAYER_CURR_COINS) ^ mask;
+		currRecord.Ingot = GetSavedInt(RecordId.PLAYER_CURR_INGOT) ^ mask;
 		currRecord.iUsedCoins = GetSavedInt(RecordId.PLAYER_USED_COINS);
 		currRecord.iUsedIngot = GetSavedInt(RecordId.PLAYER_USED_INGOT);
 
@@ -225,10 +226,13 @@ public class PlayerManager
 		{
 			return;
 		}
+		//货币带掩码保存（本局存档的掩码 RandomValue 一并保存）
+		int mask = currRecord.RandomValue;
+		PlayerPrefs.SetString(RecordId.PLAYER_MONEY_RANDOM, mask.ToString());
 		PlayerPrefs.SetString(RecordId.PLAYER_ATTR_DATA, string.Format("{0},{1},{2},{3}",
-			player.Level, player.CurExperience, currRecord.BossMoney, currRecord.AthleticsMoney));
-		PlayerPrefs.SetString(RecordId.PLAYER_CURR_COINS, currRecord.Coins.ToString());
-		PlayerPrefs.SetString(RecordId.PLAYER_CURR_INGOT, currRecord.Ingot.ToString());
+			player.Level, player.CurExperience, currRecord.BossMoney + mask, currRecord.AthleticsMoney + mask));
+		PlayerPrefs.SetString(RecordId.PLAYER_CURR_COINS, (currRecord.Coins ^ mask).ToString());
+		PlayerPrefs.SetString(RecordId.PLAYER_CURR_INGOT, (currRecord.Ingot ^ mask).ToString());
 		PlayerPrefs.SetString(RecordId.PLAYER_USED_COINS, currRecord.iUsedCoins.ToString());
 		PlayerPrefs.SetString(RecordId.PLAYER_USED_INGOT, currRecord.iUsedIngot.ToString());
 

@@ -59,7 +59,7 @@ public class Record
 		else if(ingot < 0)
 		{
 			strPrompt=S._("消耗元宝  ")+Mathf.Abs(ingot);
-			iUsedCoins+=Mathf.Abs(ingot);
+			iUsedIngot+=Mathf.Abs(ingot);
 			Statistics.UseCoins(name,number,"元宝",Mathf.Abs(ingot));
 		}
 		if(ingot != 0)
@@ -111,15 +111,12 @@ public class Record
 			}
 		}
 		Coins += coins;
+        Coins = Mathf.Clamp(Coins, 0, Coins);
 
-        // The save happens before the zero clamp below, so a large spend that went negative is
-        // saved unclamped.
         if (Mathf.Abs(coins) > 200000)
         {
             Control.playerManager.SaveAllPlayerData();
         }
-
-        Coins = Mathf.Clamp(Coins, 0, Coins);
 	}
 	/// <summary>
 	/// Same flow as ModifyCoins for world boss currency, including the 200000 save threshold.
@@ -151,13 +148,12 @@ public class Record
 			}
 		}
 		BossMoney += bossMoney;
+        BossMoney = Mathf.Clamp(BossMoney, 0, BossMoney);
 
         if (Mathf.Abs(bossMoney) > 200000)
         {
             Control.playerManager.SaveAllPlayerData();
         }
-
-        BossMoney = Mathf.Clamp(BossMoney, 0, BossMoney);
 	}
 	
 	/// <summary>
@@ -190,13 +186,12 @@ public class Record
 			}
 		}
 		AthleticsMoney += athleticsMoney;
+        AthleticsMoney = Mathf.Clamp(AthleticsMoney, 0, AthleticsMoney);
 
         if (Mathf.Abs(athleticsMoney) > 200000)
         {
             Control.playerManager.SaveAllPlayerData();
         }
-
-        AthleticsMoney = Mathf.Clamp(AthleticsMoney, 0, AthleticsMoney);
 	}
 }
 

@@ -6,7 +6,8 @@ using ComponentEngine;
 /// 场景流程：进入主城或关卡、刷怪、关卡条件与胜负、相机跟随。
 /// LoginScene 填好 sceneCore，排好本地玩家、第一波怪和塔的加载，再由 Control.SetLoadingScene 加载场景；
 /// 场景与首批单位都加载完、且已开始游戏时，FinishSceneLoad 进入游戏循环：主城打开主界面，关卡开始战斗。
-/// 引擎在怪物出生时以 count=1、死亡时以 count=-1 调 RegisterMonster：一波清完刷下一波，最后一波清完通关。
+/// 怪物出生时（MilitaryBornSync）以 count=1、死亡时（引擎 DoAction）以 count=-1 调 RegisterMonster：一波清完刷下一波，最后一波清完通关。
+/// 关卡里还有出战宠物、第 0 波的雕像（刷怪点的第 0 波不参与刷怪），后面几波的模型先预加载；主城的刷怪点是 NPC。
 /// </summary>
 public class SceneManager : MonoBehaviour
 {
@@ -17,6 +18,9 @@ public class SceneManager : MonoBehaviour
 	private const int FAILED_WAIT_TIME = 1000;		//失败后多久打开失败界面（毫秒）
 	private const int BOSS_LOOK_TIME = 2000;		//首领出场镜头（毫秒）
 	private const int WARNING_TIME = 20;			//剩余时间警告（秒）
+	private const int STATUE_PARTITION = 0;			//刷怪点的第 0 波：雕像
+	private const int PET_REAL_ID = 70000000;		//出战宠物的单位id = 它 + 宠物id
+	private const string ANIMATION_BUNDLE = "{0}_ani";	//玩家动作包：模型名_ani
 
 	public static DomeSceneCore sceneCore;
 
@@ -126,9 +130,11 @@ public class SceneManager : MonoBehaviour
 		Control.assetManager.FreeAssetLoad();
 		Control.assetManager.ClearBornQueue();
 		Control.assetManager.SetLocalPlayerAsset(CreatePlayerSync());
+		PetManager.pets.Clear();
 		if (PlayerManager.IsInFuben)
 		{
 			BornPartition(scene.iStartPartition, true);
+			BornPlacedUnits(STATUE_PARTITION, EUnitType.EStatue);
 			foreach (SceneTower st in Control.towerManager.GetSceneTowers(scene.iSceneID))
 			{
 				BaseTower bt = Control.towerManager.GetTower(st.iTemplateId);
@@ -137,6 +143,12 @@ public class SceneManager : MonoBehaviour
 					Control.assetManager.SetFirstBornAsset(CreateTowerSync(st, bt));
 				}
 			}
+			BornPets();
+			PreloadPartitions(scene.iStartPartition);
+		}
+		else
+		{
+			BornPlacedUnits(-1, EUnitType.ENpc);
 		}
 
 		control.SetLoadingScene(scene.strResource);
@@ -154,6 +166,11 @@ public class SceneManager : MonoBehaviour
 		}
 		Control.gameStatus = Control.STATUS_GAMELOOP;
 		SetBgMusic();
+		if (PlayerManager.IsInFuben)
+		{
+			//条件先重置：FreeScene 清连击时就会检查条件（失败条件未重置时即判失败）
+			ResetConditions();
+		}
 		Control.fightGUI.FreeScene();
 		if (PlayerManager.IsInFuben)
 		{
@@ -211,6 +228,13 @@ public class SceneManager : MonoBehaviour
 	{
 		hadFinishSceneStartCloseup = true;
 		iStartFrame = Time.frameCount;
+		Control.fightGUI.LimitTime = currScene.iCompleteTime;
+		Control.fightGUI.SetBossWarning((CheckpointType)sceneCore.bSmallType);
+		LoadSceneEvents(sceneCore.iCurrPartition);
+	}
+
+	private void ResetConditions()
+	{
 		if (currScene.finishCondition != null)
 		{
 			foreach (BaseCondition condition in currScene.finishCondition)
@@ -222,9 +246,6 @@ public class SceneManager : MonoBehaviour
 		{
 			currScene.faiedCondition.Reset();
 		}
-		Control.fightGUI.LimitTime = currScene.iCompleteTime;
-		Control.fightGUI.SetBossWarning((CheckpointType)sceneCore.bSmallType);
-		LoadSceneEvents(sceneCore.iCurrPartition);
 	}
 	#endregion
 
@@ -259,6 +280,72 @@ public class SceneManager : MonoBehaviour
 			{
 				Control.assetManager.SetActorBornAsset(CreateMonsterSync(sm, bm));
 			}
+		}
+	}
+
+	//不参与刷怪的刷怪点（partition 为 -1 时全部）：关卡的雕像、主城的 NPC，随场景一起出现
+	private void BornPlacedUnits(int partition, EUnitType type)
+	{
+		foreach (SceneMonster sm in Control.monsterManager.GetSceneMonsters(currScene.iSceneID))
+		{
+			BaseMonster bm = Control.monsterManager.GetMonster(sm.iTemplateId);
+			if (bm == null || (partition >= 0 && sm.iPartition != partition))
+			{
+				continue;
+			}
+			MilitaryBornSync sync = CreateMonsterSync(sm, bm);
+			sync.bigType = type;
+			Control.assetManager.SetFirstBornAsset(sync);
+		}
+	}
+
+	//出战宠物（最多 MAX_BATTLE_PET 个，试用的也出战）在玩家身边出生，宠物id 作小类型
+	private void BornPets()
+	{
+		int count = 0;
+		foreach (PetData data in PetManager.allPets)
+		{
+			BaseMonster bm = Control.monsterManager.GetMonster(data.iMonsterId);
+			if ((!data.isBattle && !data.isTryUse) || bm == null || count >= PetManager.MAX_BATTLE_PET)
+			{
+				continue;
+			}
+			count++;
+			SceneMonster sm = new SceneMonster();
+			sm.iMonster = PET_REAL_ID + data.iPetId;
+			sm.strName = data.strName;
+			sm.strAiScript = string.Empty;
+			sm.strPatrol = string.Empty;
+			sm.strEvent = string.Empty;
+			sm.bornPos = currScene.bornPos + new Vector3(count, 0f, -1f);
+			MilitaryBornSync sync = CreateMonsterSync(sm, bm);
+			sync.bigType = EUnitType.EPet;
+			sync.smallType = data.iPetId;
+			sync.iMaster = PlayerManager.player.iActorId;
+			sync.iCamp = PLAYER_CAMP;
+			sync.bornDir = currScene.bornDir;
+			sync.isEulerAngles = true;
+			sync.isTryUse = data.isTryUse;
+			Control.assetManager.SetFirstBornAsset(sync);
+		}
+	}
+
+	//后面几波怪的模型只预加载进缓存（不生成），刷到时不用再等
+	private void PreloadPartitions(int start)
+	{
+		List<string> models = new List<string>();
+		foreach (SceneMonster sm in Control.monsterManager.GetSceneMonsters(currScene.iSceneID))
+		{
+			BaseMonster bm = Control.monsterManager.GetMonster(sm.iTemplateId);
+			if (bm == null || sm.iPartition <= start || models.Contains(bm.strModel))
+			{
+				continue;
+			}
+			models.Add(bm.strModel);
+			CreateRoleSyncState sync = new CreateRoleSyncState();
+			sync.strModelName = bm.strModel;
+			sync.isPreLoadAsset = true;
+			Control.assetManager.SetFirstBornAsset(sync);
 		}
 	}
 
@@ -477,6 +564,8 @@ public class SceneManager : MonoBehaviour
 		sync.iBaseId = player.iActorId;
 		sync.strName = player.strName;
 		sync.strModelName = player.strBaseModel;
+		sync.strAnimations = new List<string>();
+		sync.strAnimations.Add(string.Format(ANIMATION_BUNDLE, player.strBaseModel));
 		sync.strIcon = player.strPhoto;
 		sync.elements = player.elements;
 		sync.bigType = EUnitType.EPlayer;

@@ -60,7 +60,8 @@ public class StoreGUI : IGUI
 		rows.Clear();
 		foreach (StoreData sd in StoreManager.allStore)
 		{
-			if (sd.bigType == showTab)
+			//消费类型 >= 10 的是前往其他界面的礼包，不在商城出售
+			if (sd.bigType == showTab && (byte)sd.ConsumeType < 10)
 			{
 				sd.Reset();
 				rows.Add(sd);

@@ -264,13 +264,14 @@ public static class StoreManager
 	}
 
 	/// <summary>
-	/// SDK 返回的价格文本（StoreData.Check 会按本地价格重写）
+	/// SDK 返回的价格文本，真钱商品显示它（StoreData.Check）
 	/// </summary>
 	public static void SetStoreShowPrice(int id, string price)
 	{
 		StoreData sd = GetStoreById(id);
 		if (sd != null)
 		{
+			sd.strSdkPrice = price;
 			sd.strFinalPrice = price;
 		}
 	}

@@ -41,6 +41,7 @@ public class StoreData
     public string                                       strExtraGoods;
     public string                                       strFinalGoods;
     public string                                       strFinalPrice = string.Empty;
+    public string                                       strSdkPrice;		//SDK 返回的价格文本（真钱）
 
     /// <summary>
     /// 当前拥有数量（角色已有物品等需要的数据）
@@ -277,7 +278,7 @@ public class StoreData
         }
         else
         {
-            strFinalPrice = string.Format("¥{0:f2}", FinalPrice);
+            strFinalPrice = string.IsNullOrEmpty(strSdkPrice) ? string.Format("¥{0:f2}", FinalPrice) : strSdkPrice;
         }
         
         canBuy = false;

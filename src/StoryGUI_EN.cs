@@ -32,8 +32,6 @@ public class StoryGUI_EN : IGUI
     private Material bigClundMaterial;
     private Material smallClundMaterial;
 
-    private int iCurrSoundIndex;
-
     public StoryGUI_EN()
     { }
 
@@ -313,9 +311,6 @@ public class StoryGUI_EN : IGUI
                     // Assigns the volume back to itself, which runs the property setter again.
                     Control.audioManager.soundVolume = Control.audioManager.soundVolume;
                     Control.sceneManager.FinishSceneLoad();
-                    // iCurrSoundIndex is never assigned in this class, so this stops whatever
-                    // handle its default value refers to.
-                    Control.audioManager.StopSound(iCurrSoundIndex);
                 }
                 break;
         }

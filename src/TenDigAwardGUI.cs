@@ -151,6 +151,8 @@ public class TenDigAwardGUI : IGUI
 		// or the props info has focus.
 		if (null != gdata && gdata.isFocus)
 		{
+            slide.Update();
+
             if (!finishShow && iShowDigIndex != -1)
             {
                 // Low-quality prizes animate twice as fast. For example, 5 frames at 5 fps take 1
@@ -158,10 +160,10 @@ public class TenDigAwardGUI : IGUI
                 fShowInter += Time.deltaTime * DIG_SPEED * (isHighQualityProp ? 1 : 2);
                 iShowTexIndex = (int)fShowInter % DIG_TEX_COUNT;
 
-                // When the frame counter reaches exactly DIG_TEX_COUNT, the current prize is
-                // finished. The next prize resets the counter, and after the last one finishShow
-                // stops the reveal.
-                if ((int)fShowInter == DIG_TEX_COUNT)
+                // When the frame counter reaches DIG_TEX_COUNT, the current prize is finished.
+                // The next prize resets the counter, and after the last one finishShow stops the
+                // reveal.
+                if ((int)fShowInter >= DIG_TEX_COUNT)
                 {
                     iShowDigIndex++;
                     if (iShowDigIndex < digProps.Length)

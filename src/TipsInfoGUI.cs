@@ -129,9 +129,13 @@ public class TipsInfoGUI : IGUI
 	public void GUIEvent(int eventType)
 	{ }
 
+	//被新提示接替时已关闭，打开新提示的界面管理仍会让它失去焦点
 	public void SetFoucs(bool ok)
 	{
-		gdata.isFocus = ok;
+		if (gdata != null)
+		{
+			gdata.isFocus = ok;
+		}
 	}
 
 	public int CurrentClickButton()

@@ -154,7 +154,6 @@ public class DropState : MonoBehaviour
     private Vector3 startPos;
     private float startTime;
     
-    private long            lGoodsId;
     private Transform       trans;
     private bool            isStart = false;
     private bool            isDrop = false;
@@ -217,11 +216,7 @@ public class DropState : MonoBehaviour
                 
                 Vector3 pos = startPos + (endPos - startPos) * per;
                 pos.y += heigth;
-
-				if (lGoodsId > 0)
-				{
-					trans.position = pos;
-				}
+                trans.position = pos;
             }
             else
             {

@@ -158,18 +158,31 @@ namespace ComponentEngine
 		}
 
 		/// <summary>
-		/// 死亡：标记死亡，血量归零，退出战斗列表（仍留在场景登记里）
+		/// 死亡：标记死亡，血量归零并通知血量变化，退出战斗列表（仍留在场景登记里）；怪物死亡报给场景流程
 		/// </summary>
 		public void DoAction(FrameDeathSync death, DomeSceneCore core)
 		{
+			if (isDead)
+			{
+				return;
+			}
 			isDead = true;
 			iDeathFrame = death.iFrame;
-			if (CombatPart != null)
-			{
-				CombatPart.iCurrHp = 0;
-			}
 			EndAiControl();
 			DomeSceneCore.fightManager.Actors.Remove(this);
+			CombatPartComponent attr = CombatPart;
+			if (attr != null)
+			{
+				attr.iCurrHp = 0;
+				if (attr.CombatAttrChangeDelegate != null)
+				{
+					attr.CombatAttrChangeDelegate(this);
+				}
+			}
+			if (uType == EUnitType.EMonster)
+			{
+				Control.sceneManager.RegisterMonster(iRealId, iSmallType, -1);
+			}
 		}
 	}
 

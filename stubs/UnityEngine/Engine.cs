@@ -329,9 +329,12 @@ namespace UnityEngine
 
 	/// <summary>
 	/// A bundle of named objects. The stand-in's own bundle format is UTF-8 text, one object a line,
-	/// fields split by tabs: the kind (GameObject, Material, Texture2D, TextAsset, StringHolder…), the name,
-	/// then for a GameObject its component types split by commas, for a TextAsset its text and for a
-	/// StringHolder its strings split by commas. The first object is the main asset.
+	/// fields split by tabs: the kind (GameObject, Material, Texture2D, TextAsset, StringHolder, AnimationClip…),
+	/// the name, then for a GameObject its component types split by commas (engine or game types), for a
+	/// TextAsset its text, for a Material its shader and for a StringHolder its strings split by commas.
+	/// A GameObject named "a/b" is the child b of the bundle's object at path a (bones, attach points).
+	/// The first object is the main asset. A line "Scene<TAB>level" makes it a scene bundle: loading that
+	/// level then places copies of the bundle's root GameObjects in the scene.
 	/// </summary>
 	public partial class AssetBundle : Object
 	{
@@ -352,16 +355,48 @@ namespace UnityEngine
 			if (data == null)
 				return null;
 			AssetBundle ab = new AssetBundle();
+			Dictionary<string, GameObject> paths = new Dictionary<string, GameObject>();
+			string level = null;
 			foreach (string raw in Encoding.UTF8.GetString(data).Split('\n'))
 			{
 				string[] f = raw.TrimEnd('\r').Split('\t');
 				if (f.Length < 2 || f[0].StartsWith("#"))
 					continue;
-				Object o = Make(f[0], f[1], f.Length > 2 ? f[2] : "");
+				if (f[0] == "Scene")
+				{
+					level = f[1];
+					continue;
+				}
+				int slash = f[1].LastIndexOf('/');
+				Object o = Make(f[0], slash < 0 ? f[1] : f[1].Substring(slash + 1), f.Length > 2 ? f[2] : "");
+				if (o is GameObject)
+				{
+					paths[f[1]] = (GameObject)o;
+					GameObject parent;
+					if (slash >= 0 && paths.TryGetValue(f[1].Substring(0, slash), out parent))
+					{
+						((GameObject)o).transform.SetParent(parent.transform);
+						continue;
+					}
+				}
 				if (o != null)
 					ab.content.Add(o);
 			}
+			if (level != null)
+				Host.sceneObjects[level] = ab.content.FindAll(o => o is GameObject).ConvertAll(o => (GameObject)o);
 			return ab;
+		}
+
+		// An engine type (UnityEngine.X) or, failing that, a type of that name in any loaded assembly.
+		static Type FindType(string name)
+		{
+			Type t = Type.GetType("UnityEngine." + name);
+			if (t != null)
+				return t;
+			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				if ((t = a.GetType(name)) != null)
+					return t;
+			return null;
 		}
 
 		static Object Make(string kind, string name, string extra)
@@ -372,9 +407,14 @@ namespace UnityEngine
 				GameObject go = new GameObject(name);
 				foreach (string c in extra.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					Type t = Type.GetType("UnityEngine." + c.Trim());
-					if (t != null)
-						go.AddComponent(t);
+					Type t = FindType(c.Trim());
+					if (t != null && typeof(Component).IsAssignableFrom(t))
+					{
+						Component comp = go.AddComponent(t);
+						// A skinned mesh comes with its mesh.
+						if (comp is SkinnedMeshRenderer)
+							((SkinnedMeshRenderer)comp).sharedMesh = new Mesh();
+					}
 				}
 				Host.objects.Remove(go);
 				o = go;
@@ -387,10 +427,7 @@ namespace UnityEngine
 				o = new Material(Shader.Find(extra == "" ? "Diffuse" : extra));
 			else
 			{
-				Type t = null;
-				foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-					if ((t = a.GetType(kind)) != null)
-						break;
+				Type t = FindType(kind);
 				if (t == null || !typeof(Object).IsAssignableFrom(t))
 					return null;
 				o = (Object)Activator.CreateInstance(t, true);

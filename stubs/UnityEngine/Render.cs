@@ -217,10 +217,22 @@ namespace UnityEngine
 
 	public static partial class Physics
 	{
-		// No colliders are simulated: nothing is ever hit.
+		// No colliders are simulated. The level's ground is each Terrain, a flat plane at its height: only a
+		// ray going down onto it (and with the terrain's layer in the mask) hits.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
 		{
 			hit = new RaycastHit();
+			Vector3 dir = direction.normalized;
+			if (dir.y >= 0)
+				return false;
+			foreach (Terrain t in Object.FindObjectsOfType(typeof(Terrain)))
+			{
+				float along = (t.transform.position.y - origin.y) / dir.y;
+				if ((layerMask & (1 << t.gameObject.layer)) == 0 || along < 0 || along > distance)
+					continue;
+				hit.point = origin + dir * along;
+				return true;
+			}
 			return false;
 		}
 	}
