@@ -196,11 +196,13 @@ public class LevelTests
 		GameObject player = PlayerManager.playerGameObject;
 		Assert.Equal("少侠_60000001", player.name);
 		SkinnedMeshRenderer body = player.GetComponent<SkinnedMeshRenderer>();
-		Assert.Equal(1, body.sharedMesh.subMeshCount);
-		Assert.Equal(new[] { "model_3000_yf" }, body.materials.Select(m => m.name));
-		Assert.Equal("TalraLia/RimLight", body.materials[0].shader.name);
-		Assert.Equal(Color.red, body.materials[0].GetColor("_RimColor"));
-		Assert.Equal(new[] { "Bip01", "Spine", "Head" }, body.bones.Select(b => b.name));
+		Assert.Equal(3, body.sharedMesh.subMeshCount);
+		Assert.Equal(new[] { "model_3000_yf", "model_3111_tb", "model_3121_wq" }, body.materials.Select(m => m.name).OrderBy(n => n));
+		Material cloth = body.materials.First(m => m.name == "model_3000_yf");
+		Assert.Equal("TalraLia/RimLight", cloth.shader.name);
+		Assert.Equal(Color.red, cloth.GetColor("_RimColor"));
+		Assert.Equal(9, body.bones.Length);
+		Assert.Equal(new[] { "Bip01", "Spine", "Head" }, body.bones.Take(3).Select(b => b.name));
 		GameObject wing = Utils.GetBodyBone(player, "wing_cb_01(Clone)");
 		Assert.Equal("cb", wing.transform.parent.name);
 		Assert.Same(wing, PlayerManager.playerState.WingObject);
@@ -208,8 +210,8 @@ public class LevelTests
 		CharacterDownloader.ModifyCharacterElement(ref PlayerManager.playerState.elements, "model_3000_tb", Color.white);
 		CharacterDownloader.ChangeCharacterElement(PlayerManager.playerState, player, PlayerManager.playerState.elements, "tb");
 		Host.Run(3);
-		Assert.Equal(2, body.sharedMesh.subMeshCount);
-		Assert.Equal(new[] { "model_3000_yf", "model_3000_tb" }, body.materials.Select(m => m.name));
+		Assert.Equal(3, body.sharedMesh.subMeshCount);
+		Assert.Equal(new[] { "model_3000_tb", "model_3000_yf", "model_3121_wq" }, body.materials.Select(m => m.name).OrderBy(n => n));
 	}
 
 	[Fact]
