@@ -795,20 +795,8 @@ public class CharacterDownloader
         }
         
         // characterBase must already hold this model (IsDone guarantees it); bornDir holds Euler
-        // angles in degrees. A model whose bundle failed is held as null: an empty body stands in.
-        UnityEngine.Object baseModel = characterBase[currentCharacterBase];
-        GameObject inst;
-        if (baseModel != null)
-        {
-            inst = UnityEngine.Object.Instantiate(baseModel, bornPos, Quaternion.Euler(bornDir)) as GameObject;		//将角色的模型实例化
-        }
-        else
-        {
-            inst = new GameObject(currentCharacterBase);
-            inst.AddComponent<SkinnedMeshRenderer>();
-            inst.transform.position = bornPos;
-            inst.transform.rotation = Quaternion.Euler(bornDir);
-        }
+        // angles in degrees.
+        GameObject inst = UnityEngine.Object.Instantiate(characterBase[currentCharacterBase], bornPos, Quaternion.Euler(bornDir)) as GameObject;		//将角色的模型实例化
         // Adds an empty "xy" child to the root so cloud effects have a bone to attach to.
         GameObject wing = new GameObject("xy");
         wing.transform.parent = inst.transform;
@@ -1189,8 +1177,7 @@ public class CharacterDownloader
         }
         public override void OnAssetLoadFailed(string error)
         {
-            // Held as null so the character still counts as loaded and is built on an empty body.
-            characterBase[strAssetName] = null;
+
         }
     }
 	/// <summary>
@@ -1212,8 +1199,7 @@ public class CharacterDownloader
         }
         public override void OnAssetLoadFailed(string error)
         {
-            // No clips, but the animation counts as loaded so the character does not wait for it.
-            characterAnimation[strAssetName] = new UnityEngine.Object[0];
+
         }
     }
 	/// <summary>

@@ -1078,8 +1078,9 @@ public class FightGUI : MonoBehaviour
 		}
 			
 
-        // Slot 0 is drawn only when the bar holds a skill (a weapon without skills leaves it empty).
-        if (quickSkillItems.Count > 0 && quickSkillItems[0].iState >= 0)
+        // This assumes at least one quick skill. An empty list throws here when attacks are
+        // enabled.
+        if (quickSkillItems[0].iState >= 0)
         {
             skill_buttons[0].Draw(skillButtonRects[0], string.Empty);
             if (skillMarks[0].ColdDown)

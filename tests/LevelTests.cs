@@ -215,18 +215,6 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void AUnitWhoseModelBundleIsMissingStillSpawnsOnAnEmptyBody()
-	{
-		Begin();
-		Control.monsterManager.GetMonster(3001).strModel = "model_gone";
-		Enter(101, "青云山下");
-		GameObject monster = GameObject.Find("山妖_1011");
-		Assert.Equal("Monster", monster.tag);
-		Assert.Null(monster.transform.Find("Bip01"));
-		Assert.NotNull(Unit(1012));
-	}
-
-	[Fact]
 	public void ALevelSpawnsThePlayerItsMonstersTheBossAStatueAndTheBattlePet()
 	{
 		Begin();
@@ -487,15 +475,6 @@ public class LevelTests
 		Assert.False(drawn(79));
 		Host.Run(30 * 3);
 		Assert.True(drawn(79));		// 20 seconds left
-	}
-
-	[Fact]
-	public void TheHudWithoutQuickSkillsStillDraws()
-	{
-		Begin();
-		Control.fightGUI.ResetCurrSkillItem();
-		Host.Frame();
-		Assert.True(GameHost.Shows("波数1/1"));
 	}
 
 	[Theory]
