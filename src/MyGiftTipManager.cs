@@ -54,22 +54,13 @@ public static class MyGiftTipManager
 			SaveGiftTipState();
 			return;
 		}
-		string state = PlayerPrefs.GetString(RecordId.GIFT_TIP_STATE);
-		if (string.IsNullOrEmpty(state))
+		Dictionary<int, int> counts = Utils.LoadIdCounts(RecordId.GIFT_TIP_STATE);
+		foreach (GiftTip tip in allGiftTips)
 		{
-			return;
-		}
-		foreach (string item in state.Split('|'))
-		{
-			string[] temp = item.Split(',');
-			int id, time;
-			if (temp.Length == 2 && int.TryParse(temp[0], out id) && int.TryParse(temp[1], out time))
+			int time;
+			if (counts.TryGetValue(tip.iTipId, out time))
 			{
-				GiftTip tip = allGiftTips.Find(t => t.iTipId == id);
-				if (tip != null)
-				{
-					tip.iCurrTime = time;
-				}
+				tip.iCurrTime = time;
 			}
 		}
 	}

@@ -74,27 +74,19 @@ public class MyGuideManager
 			file.Close();
 		}
 
-		// 存档格式 "引导Id,今日次数|…"
+		// 存档格式 "引导Id,今日次数|…"；换日时清掉昨天的次数
 		if (!sameDay)
 		{
+			SaveGuideState();
 			return;
 		}
-		string state = PlayerPrefs.GetString(RecordId.GUIDE_STATE);
-		if (string.IsNullOrEmpty(state))
+		Dictionary<int, int> counts = Utils.LoadIdCounts(RecordId.GUIDE_STATE);
+		foreach (MyGuide guide in allGuides)
 		{
-			return;
-		}
-		foreach (string item in state.Split('|'))
-		{
-			string[] temp = item.Split(',');
-			int id, time;
-			if (temp.Length == 2 && int.TryParse(temp[0], out id) && int.TryParse(temp[1], out time))
+			int time;
+			if (counts.TryGetValue(guide.iGuideId, out time))
 			{
-				MyGuide guide = allGuides.Find(g => g.iGuideId == id);
-				if (guide != null)
-				{
-					guide.iCurrTime = time;
-				}
+				guide.iCurrTime = time;
 			}
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ComponentEngine;
 using UnityEngine;
 
@@ -7,6 +8,24 @@ using UnityEngine;
 /// </summary>
 public static class Utils
 {
+	/// <summary>
+	/// 存档串 "Id,次数|…" 读成 Id→次数（礼包提示、引导的每日次数）
+	/// </summary>
+	public static Dictionary<int, int> LoadIdCounts(string key)
+	{
+		Dictionary<int, int> counts = new Dictionary<int, int>();
+		foreach (string item in PlayerPrefs.GetString(key).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] temp = item.Split(',');
+			int id, time;
+			if (temp.Length == 2 && int.TryParse(temp[0], out id) && int.TryParse(temp[1], out time))
+			{
+				counts[id] = time;
+			}
+		}
+		return counts;
+	}
+
 	//界面缩放（设计分辨率 -> 屏幕），未初始化时按 1280x720 设计计算
 	public static float screenScaleX = Screen.width / 1280f;
 	public static float screenScaleY = Screen.height / 720f;
