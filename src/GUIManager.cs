@@ -33,9 +33,9 @@ public class GUIManager : MonoBehaviour
 	{
 		lock (guiLock)
 		{
-			IGUI prev = Top();
 			gui.Init();
 			gui.SetGUIResourceList();
+			IGUI prev = Top();	//Init 里可能关掉了旧界面（提示替换提示）
 			guis.Add(gui);
 			gui.Open();
 			if (prev != null)

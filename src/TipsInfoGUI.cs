@@ -129,13 +129,9 @@ public class TipsInfoGUI : IGUI
 	public void GUIEvent(int eventType)
 	{ }
 
-	//被新提示接替时已关闭，打开新提示的界面管理仍会让它失去焦点
 	public void SetFoucs(bool ok)
 	{
-		if (gdata != null)
-		{
-			gdata.isFocus = ok;
-		}
+		gdata.isFocus = ok;
 	}
 
 	public int CurrentClickButton()

@@ -310,6 +310,7 @@ public class ScreenTests
 		Host.Run(20);
 		Control.guiManager.OpenGUI(new TipsInfoGUI(2f, "获得技能书"));
 		Host.Frame();
+		Assert.False(Screen(GUIDef.MainGUI).GetGUIData().isFocus);
 		Assert.True(GameHost.Shows("暂未开放,敬请期待!"));
 		Assert.True(GameHost.Shows("获得技能书"));
 		Host.Run(45);
