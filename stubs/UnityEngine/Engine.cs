@@ -9,9 +9,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		IPhonePlayer = 8,
 		Android = 11,
 	}
 
@@ -21,7 +19,6 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; }
 		public static RuntimePlatform platform { get { return Host.Platform; } }
 		public static string persistentDataPath { get { return Host.DataPath; } }
-		public static string dataPath { get { return Host.ResourcesRoot; } }
 		public static string loadedLevelName { get; internal set; }
 
 		public static void Quit()
@@ -111,7 +108,6 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write("", message); }
-		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 	}
 
@@ -180,13 +176,8 @@ namespace UnityEngine
 
 		public static string GetString(string key)
 		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
 			string v;
-			return Values.TryGetValue(key, out v) ? v : defaultValue;
+			return Values.TryGetValue(key, out v) ? v : "";
 		}
 
 		public static void SetString(string key, string value)
@@ -195,33 +186,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			int v;
-			return int.TryParse(GetString(key), out v) ? v : defaultValue;
-		}
-
-		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			float v;
-			return float.TryParse(GetString(key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value) { SetString(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-				Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
 	}
 
 	public partial class TextAsset : Object
@@ -262,8 +226,6 @@ namespace UnityEngine
 			pixels = (Color[])colors.Clone();
 		}
 
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 		public void Apply() { }
 	}
 
@@ -279,11 +241,6 @@ namespace UnityEngine
 					return full;
 			}
 			return null;
-		}
-
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
 		}
 
 		public static Object Load(string path, Type type)
@@ -437,11 +394,6 @@ namespace UnityEngine
 			}
 			o.name = name;
 			return o;
-		}
-
-		public Object Load(string name)
-		{
-			return Load(name, typeof(Object));
 		}
 
 		public Object Load(string name, Type type)

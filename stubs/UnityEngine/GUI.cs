@@ -6,26 +6,14 @@ namespace UnityEngine
 {
 	public enum TextAnchor
 	{
-		UpperLeft = 0,
-		UpperCenter = 1,
-		UpperRight = 2,
 		MiddleLeft = 3,
 		MiddleCenter = 4,
 		MiddleRight = 5,
-		LowerLeft = 6,
 		LowerCenter = 7,
-		LowerRight = 8,
-	}
-
-	public enum FontStyle
-	{
-		Normal = 0,
-		Bold = 1,
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 	}
 
@@ -47,31 +35,14 @@ namespace UnityEngine
 		{
 			normal = new GUIStyleState();
 			active = new GUIStyleState();
-			hover = new GUIStyleState();
-		}
-
-		public GUIStyle(GUIStyle other) : this()
-		{
-			normal.background = other.normal.background;
-			normal.textColor = other.normal.textColor;
-			active.background = other.active.background;
-			active.textColor = other.active.textColor;
-			alignment = other.alignment;
-			font = other.font;
-			fontSize = other.fontSize;
-			fontStyle = other.fontStyle;
-			wordWrap = other.wordWrap;
-			richText = other.richText;
 		}
 
 		public static GUIStyle none { get { return noneStyle; } }
 		public GUIStyleState normal { get; set; }
 		public GUIStyleState active { get; set; }
-		public GUIStyleState hover { get; set; }
 		public TextAnchor alignment { get; set; }
 		public Font font { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
 		public bool wordWrap { get; set; }
 		public bool richText { get; set; }
 	}
@@ -133,20 +104,10 @@ namespace UnityEngine
 				groups.Pop();
 		}
 
-		public static bool Button(Rect r, string text)
-		{
-			return Button(r, text, GUIStyle.none);
-		}
-
 		public static bool Button(Rect r, string text, GUIStyle style)
 		{
 			Record("Button", r, text);
 			return Clicked(r);
-		}
-
-		public static bool Button(Rect r, Texture image)
-		{
-			return Button(r, image, GUIStyle.none);
 		}
 
 		public static bool Button(Rect r, Texture image, GUIStyle style)
@@ -163,11 +124,6 @@ namespace UnityEngine
 		public static void Label(Rect r, string text, GUIStyle style)
 		{
 			Record("Label", r, text);
-		}
-
-		public static void Label(Rect r, Texture image)
-		{
-			Record("Texture", r, "");
 		}
 
 		public static void Box(Rect r, string text)

@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objName; } set { objName = value; } }
 
-		internal bool Alive { get { return !destroyed; } }
-
 		public static implicit operator bool(Object o)
 		{
 			return !ReferenceEquals(o, null) && !o.destroyed;
@@ -56,11 +54,6 @@ namespace UnityEngine
 		{
 			if (o)
 				Host.pendingDestroy.Add(o);
-		}
-
-		public static void Destroy(Object o, float delay)
-		{
-			Destroy(o);
 		}
 
 		public static void DestroyImmediate(Object o)
@@ -399,23 +392,10 @@ namespace UnityEngine
 			return Host.StartCoroutine(this, routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Host.StopCoroutines(this);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public partial class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject, new()
-		{
-			return new T();
-		}
 	}
 
 	public sealed partial class Coroutine
@@ -519,11 +499,6 @@ namespace UnityEngine
 		public void Rotate(Vector3 axis, float angle)
 		{
 			localRot = localRot * Quaternion.AngleAxis(angle, axis);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			forward = worldPosition - position;
 		}
 	}
 }

@@ -27,24 +27,13 @@ namespace UnityEngine
 			this.shader = shader;
 		}
 
-		public Material(Material source)
-		{
-			shader = source.shader;
-			mainTexture = source.mainTexture;
-			props = new Dictionary<string, object>(source.props);
-		}
-
 		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
 		public void SetColor(string prop, Color c) { props[prop] = c; }
 		public void SetFloat(string prop, float f) { props[prop] = f; }
 		public void SetVector(string prop, Vector4 v) { props[prop] = v; }
-		public void SetTexture(string prop, Texture t) { props[prop] = t; }
 		public Color GetColor(string prop) { object o; return props.TryGetValue(prop, out o) && o is Color ? (Color)o : Color.white; }
-		public float GetFloat(string prop) { object o; return props.TryGetValue(prop, out o) && o is float ? (float)o : 0f; }
-		public bool HasProperty(string prop) { return props.ContainsKey(prop); }
 	}
 
 	public partial class Mesh : Object
@@ -80,9 +69,7 @@ namespace UnityEngine
 			get { return mats.Length > 0 ? mats[0] : null; }
 			set { mats = new Material[] { value }; }
 		}
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 
 		public Renderer()
 		{
@@ -129,7 +116,6 @@ namespace UnityEngine
 	public enum AnimationCullingType
 	{
 		AlwaysAnimate = 0,
-		BasedOnRenderers = 1,
 	}
 
 	public partial class Animation : Behaviour
@@ -143,15 +129,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string clip)
-		{
-			playing = clip;
-		}
-
-		public bool IsPlaying(string clip)
-		{
-			return playing == clip;
-		}
 	}
 
 	public partial class Light : Behaviour
@@ -160,8 +137,6 @@ namespace UnityEngine
 
 	public partial class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
-
 		public static Camera main
 		{
 			get { return (Camera)FindObjectOfType(typeof(Camera)); }
@@ -189,8 +164,6 @@ namespace UnityEngine
 
 	public enum DetailRenderMode
 	{
-		GrassBillboard = 0,
-		VertexLit = 1,
 		Grass = 2,
 	}
 
