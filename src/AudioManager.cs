@@ -11,22 +11,12 @@ public class AudioManager : MonoBehaviour
 
 	private List<string> sceneMusics;		//场景音乐列表
 	private List<string> bossMusics;		//场景 BOSS 音乐列表
-	private EMUSIC_PLAY_MODE playMode;
-	private int musicIndex;
 
 	private string currMusic = string.Empty;
 	private int iNextSoundId = 0;
 	private const int MAX_CHANNELS = 32;	//同时发声数，超出时最早的音效被顶掉
 	private List<KeyValuePair<int, string>> playingSounds = new List<KeyValuePair<int, string>>();	//音效句柄, 音效
 	private float fSoundVolume = 1f;
-
-	/// <summary>
-	/// 当前背景音乐
-	/// </summary>
-	public string CurrMusic
-	{
-		get { return currMusic; }
-	}
 
 	/// <summary>
 	/// 正在播放的音效
@@ -53,7 +43,7 @@ public class AudioManager : MonoBehaviour
 		List<string> musics = type == EMUSIC_TYPE.EMUSIC_BOSS ? bossMusics : sceneMusics;
 		if (musics != null && musics.Count > 0)
 		{
-			int index = playMode == EMUSIC_PLAY_MODE.EMUSIC_PLAY_RANDOM ? Random.Range(0, musics.Count) : musicIndex % musics.Count;
+			int index = Random.Range(0, musics.Count);
 			currMusic = musics[index];
 		}
 		else
@@ -69,8 +59,6 @@ public class AudioManager : MonoBehaviour
 	{
 		sceneMusics = musics;
 		bossMusics = bosses;
-		playMode = mode;
-		musicIndex = index;
 	}
 
 	/// <summary>

@@ -8,9 +8,6 @@ using UnityEngine;
 public class CloseUpData
 {
 	public int iId;
-	public int iSceneId;			//所属场景
-	public string strAnimation;		//镜头动画名
-	public float fDuration;			//时长（秒）
 }
 
 /// <summary>
@@ -37,9 +34,9 @@ public class CameraAnimationManager : MonoBehaviour
 				{
 					CloseUpData data = new CloseUpData();
 					data.iId = file.GetInt();
-					data.iSceneId = file.GetInt();
-					data.strAnimation = file.GetString();
-					data.fDuration = file.GetFloat();
+					file.GetInt();
+					file.GetString();
+					file.GetFloat();
 					if (!closeUps.ContainsKey(data.iId))
 					{
 						closeUps.Add(data.iId, data);

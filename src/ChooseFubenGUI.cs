@@ -425,7 +425,7 @@ public class ChooseFubenGUI : IGUI
 
 	#region 界面
 	/// <summary>
-	/// chapter：章节id，scene：关卡id（显示它所在的章节）；都为 -1 时显示最新开启的章节
+	/// scene：关卡id（显示它所在的章节）；为 -1 时显示最新开启的章节
 	/// </summary>
 	public ChooseFubenGUI(int chapter = -1, int scene = -1)
 	{
@@ -436,10 +436,6 @@ public class ChooseFubenGUI : IGUI
 			if (scene >= 0)
 			{
 				pick = c.checkpoints.Exists(s => s.iSceneID == scene);
-			}
-			else if (chapter >= 0)
-			{
-				pick = c.iChapterID == chapter;
 			}
 			else
 			{

@@ -166,10 +166,6 @@ public static class CommonTexture2
 			militaryHpTexture	= LoadArray("UI/xuetiao_", 7);
 			monsterFlagTexture	= LoadArray("UI/biaoji_", 3);
 		}
-		else
-		{
-			PropsColorBGSquare = EconomicIcon = DigShowTexs = NumberStyle11 = militaryHpTexture = monsterFlagTexture = null;
-		}
 		CommonFont.Load(load);
 		CommonText.Load(load);
 		CommonStyle.Load(load);
@@ -202,10 +198,6 @@ public static class CommonFont
 		{
 			commonFont = new Font();
 			commonFont.name = "common";
-		}
-		else
-		{
-			commonFont = null;
 		}
 		Size18 = Scale(18);
 		Size30 = Scale(30);

@@ -14,7 +14,6 @@ public class FocusTipsInfoGUI : IGUI
 	private float fShowTime;
 	private float fEndTime;
 	private string strText;
-	private bool showBlack;
 	private TipsEnd end;
 
 	//show_black: 背后压暗
@@ -22,7 +21,6 @@ public class FocusTipsInfoGUI : IGUI
 	{
 		fShowTime = time;
 		strText = text;
-		showBlack = show_black;
 		this.end = end;
 	}
 
@@ -31,7 +29,6 @@ public class FocusTipsInfoGUI : IGUI
 		gdata = new GuiData();
 		gdata.isShow = false;
 		gdata.id = GUI_ID;
-		gdata.isShowBlack = showBlack;
 		guiRes = new GUIResource("FocusTipsInfoGUI");
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;

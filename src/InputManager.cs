@@ -7,11 +7,6 @@ public class InputManager : MonoBehaviour
 {
 	private bool isShowJoystick = false;	//屏幕摇杆是否显示（副本中显示）
 
-	public bool IsShowJoystick
-	{
-		get { return isShowJoystick; }
-	}
-
 	/// <summary>
 	/// 本帧按下
 	/// </summary>

@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class NormalPromptMsg
 {
-	public string strMsg;		//原始文本（含标记）
 	public string strText;		//去掉标记后的文本
 	public Color color = Color.white;
 
@@ -14,7 +13,6 @@ public class NormalPromptMsg
 
 	public NormalPromptMsg(string msg)
 	{
-		strMsg = msg;
 		Match m = attrTag.Match(msg);
 		if (m.Success)
 		{

@@ -95,18 +95,15 @@ public class SkillManager
 	}
 
 	/// <summary>
-	/// 填写技能的下一级升级需求与描述；withCurr 时也填写当前等级的描述与使用消耗
+	/// 填写技能当前等级的描述与使用消耗、下一级升级需求与描述
 	/// </summary>
 	public void GetStrenNeedAndPro(ref SkillItem skill, bool withCurr)
 	{
-		if (withCurr)
+		SkillStrenData curr = GetStrenData(skill.iBaseSkillID, skill.iCurrLevel);
+		if (curr != null)
 		{
-			SkillStrenData curr = GetStrenData(skill.iBaseSkillID, skill.iCurrLevel);
-			if (curr != null)
-			{
-				skill.strDes = curr.strDes;
-				skill.useNeed = curr.useNeed;
-			}
+			skill.strDes = curr.strDes;
+			skill.useNeed = curr.useNeed;
 		}
 		SkillStrenData next = GetStrenData(skill.iBaseSkillID, skill.iCurrLevel + 1);
 		skill.existLevelUpData = next != null;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 定时提示：显示一行文字，到时关闭并调用 end。
+/// 定时提示：显示一行文字，到时关闭。
 /// 同时只开一个提示界面：新提示打开时接过旧提示还没到时的文字，一行一行往下排，各自到时消失。
 /// </summary>
 public class TipsInfoGUI : IGUI
@@ -16,14 +16,12 @@ public class TipsInfoGUI : IGUI
 		public string text;
 		public float time;
 		public float endTime;
-		public TipsEnd end;
 	}
 
 	private static TipsInfoGUI current;	//打开中的提示界面
 
 	private GuiData gdata;
 	private GUIResource guiRes;
-	private bool showBlack;
 	private Tip tip;
 	private List<Tip> tips = new List<Tip>();
 
@@ -33,8 +31,6 @@ public class TipsInfoGUI : IGUI
 		tip = new Tip();
 		tip.text = text;
 		tip.time = time;
-		tip.end = end;
-		showBlack = show_black;
 	}
 
 	public void Init()
@@ -42,7 +38,6 @@ public class TipsInfoGUI : IGUI
 		gdata = new GuiData();
 		gdata.isShow = false;
 		gdata.id = GUI_ID;
-		gdata.isShowBlack = showBlack;
 		guiRes = new GUIResource("TipsInfoGUI");
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;
@@ -76,7 +71,6 @@ public class TipsInfoGUI : IGUI
 		{
 			current = null;
 		}
-		CallEnd(tips);
 		tips.Clear();
 	}
 
@@ -96,18 +90,6 @@ public class TipsInfoGUI : IGUI
 		if (tips.Count == 0)
 		{
 			Control.guiManager.CloseGUI(GUI_ID);
-		}
-		CallEnd(ended);
-	}
-
-	static void CallEnd(List<Tip> list)
-	{
-		foreach (Tip t in list)
-		{
-			if (t.end != null)
-			{
-				t.end();
-			}
 		}
 	}
 

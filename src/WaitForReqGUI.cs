@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 等待请求的遮挡框（如兑换码请求）。请求返回时 CallBack 关闭它并通知处理者。
+/// 等待请求的遮挡框（如兑换码请求）。请求返回时 CallBack 关闭它。
 /// </summary>
 public class WaitForReqGUI : IGUI
 {
@@ -12,27 +12,15 @@ public class WaitForReqGUI : IGUI
 
 	private GuiData gdata;
 	private GUIResource guiRes;
-	private EWait eWait;
-	private IGUIEvent handler;
 
 	public WaitForReqGUI(EWait wait, IGUIEvent handler)
 	{
-		eWait = wait;
-		this.handler = handler;
 	}
 
-	//等待结束：关闭，再通知处理者
+	//等待结束：关闭
 	public void CallBack(EWait wait)
 	{
-		if (wait != eWait)
-		{
-			return;
-		}
 		Control.guiManager.CloseGUI(GUIType.WAIT_FOR_REQ);
-		if (handler != null)
-		{
-			handler.ProcessOK();
-		}
 	}
 
 	public void Init()
@@ -66,7 +54,7 @@ public class WaitForReqGUI : IGUI
 	//请求失败（无回应）时 NetManager 只清掉 isReq，没有 CallBack：请求结束即关闭，不再屏蔽输入
 	public void Action()
 	{
-		if (eWait == EWait.NET && !Control.netManager.isReq)
+		if (!Control.netManager.isReq)
 		{
 			Control.guiManager.CloseGUI(GUIType.WAIT_FOR_REQ);
 		}
