@@ -355,12 +355,6 @@ public class MainGUI : IGUI, IPropModify
 		{
 			GUIEvent(8);
 		}
-
-		// 挖宝
-		if(GUI.Button(guiRes.rects[24], S._("挖宝"), rightBtnStyle))
-		{
-			GUIEvent(ButtonDef.GUI_TYPE_CHOUJIANG);
-		}
 		
 		
 		

@@ -63,6 +63,11 @@ public class MilitaryBornSync : BornSync
 	public string strWeaponFlag = "-1";
 
     /// <summary>
+    /// 警戒范围
+    /// </summary>
+    public float fAlbertRange = 10.0f;
+
+    /// <summary>
     /// 巡逻路线
     /// </summary>
     public Vector3[] patrols = null;
@@ -233,7 +238,7 @@ public class MilitaryBornSync : BornSync
 	/// <summary>
 	/// 警戒距离
 	/// </summary>
-	public float fAlertRange = 10.0f;
+	public float fAlertRange;
 	/// <summary>
 	/// 追击最大距离
 	/// </summary>

@@ -347,7 +347,7 @@ public static class StoreManager
 		{
 			timeLimitGift.RemoveAll(gift => gift.storeData == sd);
 		}
-		Control.guiManager.OpenGUI(new TipsInfoGUI(2, string.Format(S._("获得:\n{0}"), sd.strFinalGoods), false));
+		Control.guiManager.OpenGUI(new TipsInfoGUI(2, S._("获得:") + "\n" + sd.strFinalGoods, false));
 	}
 
 	/// <summary>

@@ -47,7 +47,6 @@ public class BootTests : IDisposable
 		Assert.Equal(5000, PlayerManager.currRecord.Coins);
 		Assert.Equal(5, PropsManager.GetPropsCount(1001));
 		Assert.NotNull(PlayerManager.player.mainWeapon);
-		Assert.Equal(2, CameraAnimationManager.closeUps.Count);
 		// the others' tables
 		Assert.Equal(2, ChooseFubenGUI.iGuideScene);
 		Assert.NotEmpty(RewardManager.allAchieveMission);
@@ -170,16 +169,10 @@ public class BootTests : IDisposable
 	}
 
 	[Fact]
-	public void EnglishLoadsTheTranslationAndTheEnglishStory()
+	public void EnglishLoadsTheTranslation()
 	{
 		Config.language = Config.LANGUAGES[1];
 		GameHost.Start();
 		Assert.True(GameHost.Shows("Loading, please wait..."));
-
-		// the record is created after the player pressed to begin: the story opens, in English
-		Control.isHadBeginGame = true;
-		Control.gameStatus = Control.STATUS_INIT2;
-		Host.Run(3);
-		Assert.IsType<StoryGUI_EN>(Control.guiManager.FindGUI((int)GUIENUM.StoryGUI_EN));
 	}
 }

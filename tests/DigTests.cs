@@ -36,11 +36,12 @@ public class DigTests
 	}
 
 	[Fact]
-	public void TheHubOpensTheDigWhoseFreeDigIsUsedThenChargedThenRefused()
+	public void AnItemsSourceOpensTheDigWhoseFreeDigIsUsedThenChargedThenRefused()
 	{
 		Hub();
 		PlayerManager.currRecord.Ingot = 150;
-		Tap("挖宝");
+		Control.guiManager.OpenGUIById(12, null, "强化石");
+		Host.Run(2);
 		Assert.NotNull(Find(12));
 		Assert.True(GameHost.Shows("免费1次"));
 		Assert.True(GameHost.Shows("900"));

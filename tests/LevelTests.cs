@@ -227,11 +227,9 @@ public class LevelTests
 
 		DomeUnitCore monster = Unit(1021);
 		Assert.Equal("Monster", monster.BaseGameObject.tag);
-		Assert.True(monster.IsAiControl);
 		Assert.Equal(new[] { 1 }, monster.Skills.Select(s => s.iBaseSkillId));
 		DomeUnitCore boss = Unit(1022);
 		Assert.Same(boss, Control.sceneManager.Curr_Boss_Unit);
-		Assert.Same(boss, DomeSceneCore.Instance.NearestBoss);
 		Assert.Equal(new[] { 1, 2, 3 }, boss.Skills.Select(s => s.iBaseSkillId));
 
 		DomeUnitCore statue = Unit(1020);

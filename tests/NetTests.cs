@@ -83,7 +83,7 @@ public class NetTests : IDisposable
 	}
 
 	[Fact]
-	public void WithTheServerDownTheWaitEndsWithoutAMessageAndACodeCanBeSentAgain()
+	public void WithTheServerDownTheWaitEndsWithoutAMessage()
 	{
 		LoginWithServer(false);
 

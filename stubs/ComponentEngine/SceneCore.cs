@@ -84,7 +84,7 @@ namespace ComponentEngine
 	}
 
 	/// <summary>
-	/// 战斗单位列表与技能射程表
+	/// 战斗单位列表
 	/// </summary>
 	public class FightManager
 	{
@@ -92,25 +92,11 @@ namespace ComponentEngine
 
 		public LinkedList<DomeUnitCore> Actors = new LinkedList<DomeUnitCore>();
 
-		// 技能id -> (最小射程, 最大射程)
-		private Dictionary<int, Vector2> skillRanges = new Dictionary<int, Vector2>();
-
-		public void SetSkillRange(int skillId, float min, float max)
-		{
-			skillRanges[skillId] = new Vector2(min, max);
-		}
-
 		/// <summary>
-		/// 未登记的技能不改动 min/max
+		/// 替身没有技能射程表：min/max 保持调用方的值
 		/// </summary>
 		public void GetSkillRange(int skillId, ref float min, ref float max)
 		{
-			Vector2 range;
-			if (skillRanges.TryGetValue(skillId, out range))
-			{
-				min = range.x;
-				max = range.y;
-			}
 		}
 	}
 

@@ -29,7 +29,6 @@ namespace ComponentEngine
 		public Dictionary<string, CharacterElement> elements;
 
 		public bool isDead;
-		public uint iDeathFrame;
 		public List<SkillData> Skills = new List<SkillData>();
 		public GameObject WingObject;		// 翅膀模型
 
@@ -167,7 +166,6 @@ namespace ComponentEngine
 				return;
 			}
 			isDead = true;
-			iDeathFrame = death.iFrame;
 			EndAiControl();
 			DomeSceneCore.fightManager.Actors.Remove(this);
 			CombatPartComponent attr = CombatPart;

@@ -1,5 +1,5 @@
-// Stand-in of the game's server on 127.0.0.1: redeem codes (use_sncode/), logs (send_log/) and the
-// version check (version/). Not the real server: a small HTTP listener with its own code table.
+// Stand-in of the game's server on 127.0.0.1: redeem codes (use_sncode/) and the version check
+// (version/). Not the real server: a small HTTP listener with its own code table.
 //   dotnet run --project stubs/Server -- [--port 8931] [--version 1.0.0] [--codes sncodes.txt]
 using System;
 using System.Collections.Generic;
@@ -21,7 +21,6 @@ public class GameServer
 	readonly HttpListener listener = new HttpListener();
 	readonly Dictionary<string, Code> codes = new Dictionary<string, Code>();
 	public readonly string Version;
-	public readonly List<string> Logs = new List<string>();
 
 	public GameServer(int port, string version, string codesFile)
 	{
@@ -85,12 +84,6 @@ public class GameServer
 	{
 		if (path == "/version/")
 			return "{\"version\":\"" + Version + "\"}";
-		if (path == "/send_log/")
-		{
-			lock (Logs)
-				Logs.Add(body);
-			return "{}";
-		}
 		if (path == "/use_sncode/")
 			return Redeem(body);
 		return "{\"result\":-1}";

@@ -205,15 +205,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>() where T : Component
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components)
-				if (c is T && c)
-					list.Add((T)c);
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			T[] all = GetComponentsInChildren<T>();
@@ -241,18 +232,6 @@ namespace UnityEngine
 					list.Add((T)c);
 			foreach (Transform child in trans.children)
 				child.gameObject.Collect(list, includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && c)
-					Host.Call((MonoBehaviour)c, methodName, value == null ? null : new object[] { value });
 		}
 
 		public static GameObject Find(string name)
@@ -348,16 +327,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return owner.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			return owner.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			owner.SendMessage(methodName, value);
 		}
 
 		internal override void DestroyNow()

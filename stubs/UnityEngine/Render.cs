@@ -150,12 +150,6 @@ namespace UnityEngine
 	public partial class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
-		public float volume = 1f;
-		public bool loop;
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public partial class Terrain : Behaviour
@@ -164,7 +158,6 @@ namespace UnityEngine
 
 	public enum DetailRenderMode
 	{
-		Grass = 2,
 	}
 
 	public partial class DetailPrototype
