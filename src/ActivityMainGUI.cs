@@ -448,6 +448,7 @@ public class ActivityMainGUI : IGUI, IPropModify
 		if (GUI.Button (guiRes.rects[58],S._("重  玩"),CommonStyle.orangeSquareBtnStyle))
 		{
 			GUIEvent((int)GuiEvents.BTN_RESTART_FUBEN);
+			return;
 		}
 		
 		if (GUI.Button(guiRes.rects[61],S._("闯  关"),CommonStyle.orangeSquareBtnStyle))

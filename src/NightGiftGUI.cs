@@ -325,6 +325,8 @@ public class NightGiftGUI : IGUI, IPropModify
                 if (MyGUI.Button(guiRes.rects[8], S._("免费试用"), CommonStyle.bigGreenSquareBtnStyle))
                 {
                     GUIEvent((int)Buttons.TRY_USE);
+                    GUI.matrix = matrix;
+                    return;
                 }
             }
             else
@@ -337,6 +339,8 @@ public class NightGiftGUI : IGUI, IPropModify
                     if (MyGUI.Button(guiRes.rects[8], S._("领    取"), CommonStyle.bigGreenSquareBtnStyle))
                     {
                         GUIEvent((int)Buttons.BUY);
+                        GUI.matrix = matrix;
+                        return;
                     }
                 }
                 else if (MyGUI.Button(guiRes.rects[8], S._("前往获取"), CommonStyle.bigGreenSquareBtnStyle))

@@ -132,6 +132,7 @@ public class OneDigAwardGUI : IGUI
         if (GUI.Button(guiRes.rects[87], string.Empty, CommonStyle.closeBtnStyle))
         {
             GUIEvent((int)Buttons.CANCEL);
+            return;
         }
         GUI.DrawTexture(guiRes.rects[3], guiRes.images[3]);
         GUI.DrawTexture(guiRes.rects[4], guiRes.images[4]);
@@ -178,6 +179,7 @@ public class OneDigAwardGUI : IGUI
                 if (GUI.Button(guiRes.rects[12], string.Empty, CommonStyle.bigGreenSquareBtnStyle))
                 {
                     GUIEvent((int)Buttons.TEN_DIG);
+                    return;
                 }
                 GUI.DrawTexture(guiRes.rects[14], guiRes.images[13]);
                 GUI.Label(guiRes.rects[16], DigManager.iTenDigPrice.ToString(), CommonText.str30rightStyles[0]);
@@ -188,6 +190,7 @@ public class OneDigAwardGUI : IGUI
                 if (GUI.Button(guiRes.rects[12], S._("免费"), CommonStyle.bigGreenSquareBtnStyle))
                 {
                     GUIEvent((int)Buttons.TEN_DIG);
+                    return;
                 }
             }
         }

@@ -224,6 +224,7 @@ public class TenDigAwardGUI : IGUI
         if (GUI.Button(guiRes.rects[87], string.Empty, CommonStyle.closeBtnStyle))
         {
             GUIEvent((int)GUIEventTypeEnum.Close);
+            return;
         }
         GUI.DrawTexture(guiRes.rects[3], guiRes.images[3]);
         GUI.DrawTexture(guiRes.rects[4], guiRes.images[4]);
@@ -240,6 +241,7 @@ public class TenDigAwardGUI : IGUI
                 if (GUI.Button(guiRes.rects[11], string.Empty, CommonStyle.orangeSquareBtnStyle))
                 {
                     GUIEvent((int)GUIEventTypeEnum.OneDig);
+                    return;
                 }
                 GUI.DrawTexture(guiRes.rects[13], guiRes.images[13]);
                 GUI.Label(guiRes.rects[15], DigManager.iOneDigPrice.ToString(), CommonText.str30rightStyles[(int)CommonText.CommonTextColor.White]);
@@ -249,6 +251,7 @@ public class TenDigAwardGUI : IGUI
                 if (GUI.Button(guiRes.rects[11], S._("免费"), CommonStyle.orangeSquareBtnStyle))
                 {
                     GUIEvent((int)GUIEventTypeEnum.OneDig);
+                    return;
                 }
             }
 

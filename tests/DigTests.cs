@@ -105,6 +105,7 @@ public class DigTests
 		Tap("免费");
 		Assert.Null(Find((int)GUIENUM.TenDigAwardGUI));
 		Assert.NotNull(Find(GUIDef.OneDigAwardGUI));
+		Assert.DoesNotContain(Host.Log, l => l.Contains("Exception"));
 	}
 
 	[Fact]
