@@ -3,9 +3,9 @@
 /// </summary>
 public static class Config
 {
-	public static bool enableInstall = false;	//启动时解压安装资源包
-	public static bool enableUpdate = false;	//启动时检查版本
-	public static bool EXTERNAL_RES = false;	//true：资源包为外部文件（WWW 读取）；false：Resources 内的 TextAsset
+	public static bool enableInstall = true;	//启动时解压安装资源包
+	public static bool enableUpdate = true;	//启动时检查版本
+	public static bool EXTERNAL_RES = true;	//true：资源包为外部文件（WWW 读取）；false：Resources 内的 TextAsset
 	public static bool isDebugLog = false;		//屏幕日志
 	public static bool isCastShadow = false;	//换装后的模型是否投射阴影
 

@@ -13,30 +13,14 @@ public class FileIO
 	private int index;
 
 	/// <param name="fileName">表名，如 "ti_wupin.dat"</param>
-	/// <param name="packaged">true：随包的 Resources/Data/；false：外部资源目录的 Data/</param>
+	/// <param name="packaged">随包的表（Resources/Data/），调用处都为 true</param>
 	public FileIO(string fileName, bool packaged)
 	{
-		string text = null;
-		if (packaged)
+		TextAsset asset = Resources.Load("Data/" + fileName, typeof(TextAsset)) as TextAsset;
+		if (asset != null)
 		{
-			TextAsset asset = Resources.Load("Data/" + fileName, typeof(TextAsset)) as TextAsset;
-			if (asset != null)
-			{
-				text = asset.text;
-				Resources.UnloadAsset(asset);
-			}
-		}
-		else
-		{
-			string path = Resource.EXTERNAL_DIR + "Data/" + fileName;
-			if (File.Exists(path))
-			{
-				text = File.ReadAllText(path);
-			}
-		}
-		if (text != null)
-		{
-			fields = text.TrimStart('\uFEFF').Replace("\r", string.Empty).Split('\t', '\n');
+			fields = asset.text.TrimStart('\uFEFF').Replace("\r", string.Empty).Split('\t', '\n');
+			Resources.UnloadAsset(asset);
 		}
 	}
 

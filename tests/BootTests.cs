@@ -100,29 +100,27 @@ public class BootTests : IDisposable
 	}
 
 	[Fact]
-	public void InstallUnpacksThePackageOnceAndShowsItsProgress()
+	public void InstallUnpacksTheBundlesOnceAndTheGuideLevelLoadsFromThem()
 	{
-		Config.enableInstall = true;
 		GameHost.Start();
 		Control.gameStatus = Control.STATUS_INIT2;
 		Host.Frame();
-
 		Assert.Equal(Control.STATUS_INSTALL, Control.gameStatus);
 		Assert.True(GameHost.Shows("正在安装资源，不会产生网络流量，请稍候..."));
 		Assert.True(GameHost.Shows("安装：0.01M / 0.01M"));
 		Assert.True(GameHost.Shows("100%"));
-		Assert.Equal("1.0.0", File.ReadAllText(Resource.EXTERNAL_DIR + "version.txt").Trim());
-		Assert.True(new FileIO("ti_ziyuan.dat", false).CheckFile());
 
-		Host.Run(5);
+		// the next start does not install again; the new player's first level comes from the installed files
+		File.Delete(Resource.EXTERNAL_DIR + "Scenes/scene_101");
+		GameHost.Login(keepSave: true);
 		Assert.True(AtLogin());
-
-		File.Delete(Resource.EXTERNAL_DIR + "version.txt");
-		GameHost.Start(keepSave: true);
-		Control.gameStatus = Control.STATUS_INIT2;
-		Host.Frame();
-		Assert.True(AtLogin());
-		Assert.False(File.Exists(Resource.EXTERNAL_DIR + "version.txt"));
+		Assert.False(File.Exists(Resource.EXTERNAL_DIR + "Scenes/scene_101"));
+		Control.isHadBeginGame = true;
+		Control.sceneManager.FinishSceneLoad();
+		ShopHost.RunUntil(() => Control.gameStatus == Control.STATUS_GAMELOOP);
+		Assert.Equal(Resource.EXTERNAL_DIR + "Scenes/", Resource.SCENE_DIR);
+		Assert.Equal("scene_xinshou", Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find("山妖_201"));
 	}
 
 	[Theory]
@@ -142,7 +140,7 @@ public class BootTests : IDisposable
 			Config.SERVER_URL = "http://127.0.0.1:" + port + "/";
 			GameHost.Start();
 			Control.gameStatus = Control.STATUS_INIT2;
-			Host.Frame();
+			Host.Run(2);
 			Assert.True(GameHost.Shows("正在检查版本，请稍候..."));
 			for (int i = 0; i < 500 && Control.gameStatus == Control.STATUS_CHECKVER; i++)
 			{

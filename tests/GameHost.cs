@@ -29,11 +29,17 @@ public static class GameHost
 		return control;
 	}
 
-	/// <summary>Past the licence check, as a test may be: runs frames from STATUS_INIT2.</summary>
+	/// <summary>Past the licence check, as a test may be: runs frames from STATUS_INIT2, through the
+	/// install and the version check (its answer comes on another thread).</summary>
 	public static Control Login(bool keepSave = false, int frames = 10)
 	{
 		Control control = Start(keepSave);
 		Control.gameStatus = Control.STATUS_INIT2;
+		for (int i = 0; i < 500 && (Control.gameStatus == Control.STATUS_INIT2 || Control.gameStatus == Control.STATUS_INSTALL || Control.gameStatus == Control.STATUS_CHECKVER); i++)
+		{
+			Host.Frame();
+			System.Threading.Thread.Sleep(Control.gameStatus == Control.STATUS_CHECKVER ? 10 : 0);
+		}
 		Host.Run(frames);
 		return control;
 	}

@@ -29,14 +29,10 @@ public class LevelTests
 		Host.Frame();
 	}
 
-	// sleep: real milliseconds a frame, for files read on a worker thread (WWW)
-	static void RunUntil(Func<bool> done, int max = 300, int sleep = 0)
+	static void RunUntil(Func<bool> done, int max = 300)
 	{
 		for (int i = 0; i < max && !done(); i++)
-		{
 			Host.Frame();
-			System.Threading.Thread.Sleep(sleep);
-		}
 		Assert.True(done(), "not reached in " + max + " frames");
 	}
 
@@ -132,29 +128,18 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void WithExternalResourcesTheLevelAndItsUnitsAreReadFromFiles()
+	public void WithoutInstallAndExternalResourcesTheLevelAndItsUnitsAreReadFromResources()
 	{
-		Config.EXTERNAL_RES = true;
+		Config.enableInstall = Config.EXTERNAL_RES = false;
 		try
 		{
-			GameHost.Start();
-			foreach (string dir in new[] { "Scenes", "Bundles" })
-				foreach (string file in Directory.GetFiles(Path.Combine(Host.ResourcesRoot, dir), "*", SearchOption.AllDirectories))
-				{
-					string to = Resource.EXTERNAL_DIR + dir + file.Substring(Path.Combine(Host.ResourcesRoot, dir).Length);
-					Directory.CreateDirectory(Path.GetDirectoryName(to));
-					File.Copy(file, to);
-				}
-			Control.gameStatus = Control.STATUS_INIT2;
-			Host.Run(10);
-			Control.isHadBeginGame = true;
-			Control.sceneManager.FinishSceneLoad();
-			RunUntil(() => Control.gameStatus == Control.STATUS_GAMELOOP, 500, 20);
+			Begin();
 		}
 		finally
 		{
-			Config.EXTERNAL_RES = false;
+			Config.enableInstall = Config.EXTERNAL_RES = true;
 		}
+		Assert.False(Directory.Exists(Resource.EXTERNAL_DIR + "Scenes"));
 		Assert.Equal("scene_xinshou", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("山妖_201"));
 		Assert.Equal("Player", PlayerManager.playerGameObject.tag);
@@ -175,7 +160,7 @@ public class LevelTests
 		Assert.Equal(new[] { "model_3090 0", "model_3090 1", "model_3091 0" }, log);
 		Host.Run(2);
 		Assert.Equal(new[] { "model_3090 0", "model_3090 1", "model_3091 0", "model_none failed", "model_none failed" }, log);
-		Assert.Single(Host.Log, l => l.Contains("空资源=" + dir + "model_none"));
+		Assert.Single(Host.Log, l => l.Contains("无法加载资源文件") && l.Contains(dir + "model_none"));
 
 		Assert.True(Control.assetManager.UnLoadAsset("model_3090"));
 		Assert.NotNull(Control.assetManager.GetObjectFromAssetBundle("model_3090"));

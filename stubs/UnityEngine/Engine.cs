@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using System.Threading;
 
 namespace UnityEngine
 {
@@ -418,32 +417,26 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Reads a file:// address (or a plain path) on a worker thread; yield it to wait.</summary>
+	/// <summary>Reads a file:// address (or a plain path) at once: the game loads only its installed bundles this way.</summary>
 	public partial class WWW : IDisposable
 	{
-		volatile bool done;
 		byte[] data;
 
 		public WWW(string url)
 		{
 			this.url = url;
-			ThreadPool.QueueUserWorkItem(delegate
+			try
 			{
-				try
-				{
-					string path = url.StartsWith("file://") ? url.Substring(7) : url;
-					data = File.ReadAllBytes(path);
-				}
-				catch (Exception e)
-				{
-					error = e.Message;
-				}
-				done = true;
-			});
+				data = File.ReadAllBytes(url.StartsWith("file://") ? url.Substring(7) : url);
+			}
+			catch (Exception e)
+			{
+				error = e.Message;
+			}
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return done; } }
+		public bool isDone { get { return true; } }
 		public string error { get; private set; }
 		public byte[] bytes { get { return data; } }
 		public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
