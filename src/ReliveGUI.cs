@@ -8,17 +8,18 @@ using ComponentEngine;
 public class ReliveGUI : IGUI
 {
 	private const int GUI_ID = 8;
-	private const int RELIVE_PRICE = 20;	//复活价格（元宝）
 	private const int BTN_RELIVE = 0;
 	private const int BTN_GIVE_UP = 1;
 
 	private GuiData gdata;
 	private GUIResource guiRes;
 	private bool isFree;
+	private int iPrice;		//复活价格（元宝），当前关卡的复活消耗
 
 	public ReliveGUI(bool free)
 	{
 		isFree = free;
+		iPrice = Control.sceneManager.CurrReliveConsume;
 	}
 
 	public void Init()
@@ -66,7 +67,7 @@ public class ReliveGUI : IGUI
 	{
 		GUI.DrawTexture(guiRes.rects[0], guiRes.images[0]);
 		GUI.Label(guiRes.rects[1], S._("你已阵亡"), CommonText.str30middleStyles[0]);
-		GUI.Label(guiRes.rects[2], isFree ? S._("可以免费复活，复活后生命全满。") : string.Format(S._("花费{0}元宝复活，复活后生命全满。"), RELIVE_PRICE), CommonText.str20middleStyles[0]);
+		GUI.Label(guiRes.rects[2], isFree ? S._("可以免费复活，复活后生命全满。") : string.Format(S._("花费{0}元宝复活，复活后生命全满。"), iPrice), CommonText.str20middleStyles[0]);
 		if (GUI.Button(guiRes.rects[3], S._("复活"), CommonStyle.greenSquareBtnStyle))
 		{
 			GUIEvent(BTN_RELIVE);
@@ -93,15 +94,15 @@ public class ReliveGUI : IGUI
 		}
 		if (!isFree)
 		{
-			if (PlayerManager.currRecord.Ingot < RELIVE_PRICE)
+			if (PlayerManager.currRecord.Ingot < iPrice)
 			{
 				Goods ingot = new Goods();
 				ingot.iPropId = 1;
-				ingot.NeedCount = RELIVE_PRICE;
+				ingot.NeedCount = iPrice;
 				ingot.GotoBuy();
 				return;
 			}
-			PlayerManager.currRecord.ModifyIngot(-RELIVE_PRICE, false, false, S._("复活"), 1);
+			PlayerManager.currRecord.ModifyIngot(-iPrice, false, false, S._("复活"), 1);
 		}
 		Control.guiManager.CloseGUI(GUI_ID);
 		Relive();

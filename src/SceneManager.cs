@@ -70,6 +70,12 @@ public class SceneManager : MonoBehaviour
 		get { return currScene != null ? currScene.faiedCondition : null; }
 	}
 
+	//当前关卡的复活价格（元宝）
+	public int CurrReliveConsume
+	{
+		get { return currScene != null ? currScene.iReliveConsume : 0; }
+	}
+
 	//首领出场：镜头看首领一会儿
 	public DomeUnitCore Curr_Boss_Unit
 	{

@@ -53,8 +53,10 @@ public class ItemTests
 		PropsManager.HandleGetProps(12, 1);
 		PropsManager.HandleGetProps(13, 1);
 		Assert.True(Piece(EFashionType.EHead, 2).HadGet && Piece(EFashionType.EWeapon, 2).HadGet);
+		SkillItem fourth = System.Array.Find(Piece(EFashionType.EWeapon, 2).equipSkills, s => s.iBaseSkillID == 4);
+		Assert.Equal(0, fourth.iState);
 		PropsManager.HandleGetProps(14, 1);		//技能第四式
-		Assert.Equal(1, System.Array.Find(Piece(EFashionType.EWeapon, 2).equipSkills, s => s.iBaseSkillID == 4).iState);
+		Assert.Equal(1, fourth.iState);
 		PropsManager.HandleGetProps(15, 1);		//灵宠小白
 		Assert.True(PetManager.IsHadPet(1));
 		Assert.False(record.doubleDrop || record.doubleExp || record.canAutoFight);

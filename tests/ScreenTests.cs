@@ -446,9 +446,10 @@ public class ScreenTests
 		Host.Run(70);
 		Assert.NotNull(Screen(8));
 		int ingot = PlayerManager.currRecord.Ingot;
+		Assert.True(GameHost.Shows("花费30元宝复活，复活后生命全满。"));	// 102's relive cost (ti_changjing)
 		Tap("复活");
 		Assert.Null(Screen(8));
-		Assert.Equal(ingot - 20, PlayerManager.currRecord.Ingot);
+		Assert.Equal(ingot - 30, PlayerManager.currRecord.Ingot);
 		Assert.Equal(attr.iMaxHp, attr.iCurrHp);
 
 		attr.ChangeAttribute(EnumAttrType.iCurrHp, -attr.iCurrHp, true);

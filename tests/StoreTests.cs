@@ -1,13 +1,15 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static ShopHost;
 
 /// <summary>
 /// The store (ti_shangcheng: 1-2 ingots for real money, 3-4 coins for ingots, 5 coins, 6 boss money,
-/// 7 arena points, 8 the daily offer, 9-11 the time-limited packs, 901 VIP, 902 chaoshen) and its
-/// real-money path through the SDK stand-in. The hub's left column holds the packs (rects[14]) and
-/// the VIP gift (rects[15]); the daily offer is at rects[3].
+/// 7 arena points, 12-15 the skill book and the pets for ingots, 8 the daily offer, 9-11 the
+/// time-limited packs, 901 VIP, 902 chaoshen) and its real-money path through the SDK stand-in. The
+/// hub's left column holds the packs (rects[14]) and the VIP gift (rects[15]); the daily offer is at
+/// rects[3].
 /// </summary>
 public class StoreTests
 {
@@ -42,6 +44,26 @@ public class StoreTests
 		Login(true);
 		Assert.Equal(1, Store(3).iHadBuyTime);
 		Assert.Equal(80, PlayerManager.currRecord.Ingot);
+	}
+
+	[Fact]
+	public void APetBoughtInTheStoreIsOwnedOnThePetScreen()
+	{
+		Login();
+		PlayerManager.currRecord.Ingot = 300;
+		Control.guiManager.OpenGUI(new StoreGUI(EStoreType.ECoins));
+		Host.Run(1);
+		Tap("下一页");
+		Tap("下一页");
+		Assert.True(GameHost.Shows("灵宠·小花"));
+		Tap("购买");
+		Assert.Equal(0, PlayerManager.currRecord.Ingot);
+
+		Control.guiManager.OpenGUI(new PetGUI(false));
+		Host.Run(1);
+		List<string> texts = Host.Texts();
+		Assert.Equal("出战中", texts[texts.IndexOf("小花") + 2]);
+		Assert.Equal("未获得", texts[texts.IndexOf("小黑") + 2]);
 	}
 
 	[Theory]
