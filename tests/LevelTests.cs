@@ -5,6 +5,7 @@ using System.Linq;
 using ComponentEngine;
 using UnityEngine;
 using Xunit;
+using static ShopHost;
 
 /// <summary>
 /// Levels and fighting on the levels made for them (ti_changjing): 1 the hub, 2 the tutorial (one monster),
@@ -27,13 +28,6 @@ public class LevelTests
 		Control.sceneManager.FinishSceneLoad();
 		RunUntil(() => Control.gameStatus == Control.STATUS_GAMELOOP);
 		Host.Frame();
-	}
-
-	static void RunUntil(Func<bool> done, int max = 300)
-	{
-		for (int i = 0; i < max && !done(); i++)
-			Host.Frame();
-		Assert.True(done(), "not reached in " + max + " frames");
 	}
 
 	// The saved state of a player who has finished the tutorial (the HUD's auto-fight and pause show then).
