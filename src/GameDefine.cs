@@ -14,7 +14,7 @@ public enum MissionStatus
 /// </summary>
 public enum DayMissionType
 {
-	EBuyCoins,			//购买金币
+	EBuyCoins,			//购买铜钱
 	ELevelUpEquipment,	//升级装备
 	ELevelUpSkill,		//升级技能
 }
@@ -69,7 +69,7 @@ public enum EComsumeType
 {
 	ERmb,				//人民币
 	EIngot,				//元宝
-	ECoins,				//金币
+	ECoins,				//铜钱
 	EBossMoney,			//BOSS 币
 	EAthleticsMoney,	//竞技币
 }

@@ -290,7 +290,7 @@ public class FashionTests
 			&& d.Rect.x == res.rects[button].x + res.rects[2].x - res.rects[26].x
 			&& d.Rect.y == res.rects[button].y + res.rects[2].y - res.rects[26].y);
 		Host.Run(2);
-		Assert.True(dot(MAIN_CLOTH) && dot(MAIN_HEAD) && dot(MAIN_WEAPON));	//金币够解锁
+		Assert.True(dot(MAIN_CLOTH) && dot(MAIN_HEAD) && dot(MAIN_WEAPON));	//铜钱够解锁
 
 		PropsManager.HandleUseProps(2, PlayerManager.currRecord.Coins);
 		Host.Run(2);

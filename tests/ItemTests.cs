@@ -121,7 +121,7 @@ public class ItemTests
 	[Fact]
 	public void AChangeOfItemsReachesTheOpenScreens()
 	{
-		RewardTests.InTown();	//主界面：时装按钮的红点（金币够解锁）
+		RewardTests.InTown();	//主界面：时装按钮的红点（铜钱够解锁）
 		PropsManager.HandleUseProps(2, PlayerManager.currRecord.Coins);
 		Host.Run(1);
 		Assert.False(RewardTests.Dot(RewardTests.MAIN_CLOTH));

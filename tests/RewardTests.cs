@@ -110,11 +110,11 @@ public class RewardTests
 	{
 		InTown();
 		int ingot = PlayerManager.currRecord.Ingot;
-		RewardManager.CheckDayMiisionCondition(DayMissionType.EBuyCoins);	//商城买金币时
+		RewardManager.CheckDayMiisionCondition(DayMissionType.EBuyCoins);	//商城买铜钱时
 
 		OpenAward();
 		Tap(AwardRect(57));		//每日任务页
-		Assert.True(GameHost.Shows("购买金币") && GameHost.Shows("在商城购买金币1次"));
+		Assert.True(GameHost.Shows("购买铜钱") && GameHost.Shows("在商城购买铜钱1次"));
 		Assert.Contains(Host.Drawn, d => d.Kind == "Button" && d.Text == "领  取" && d.Rect.Equals(RowRect(37, 0)));
 		Tap(RowRect(37, 0));
 		Assert.Equal(ingot + 10, PlayerManager.currRecord.Ingot);
@@ -214,13 +214,13 @@ public class RewardTests
 	{
 		InTown();
 		OpenAward();
-		Assert.True(GameHost.Shows("第一天") && GameHost.Shows("金币") && GameHost.Shows("青云衣"));
+		Assert.True(GameHost.Shows("第一天") && GameHost.Shows("铜钱") && GameHost.Shows("青云衣"));
 		Assert.Contains(Host.Drawn, d => d.Kind == "Texture" && d.Rect.Equals(AwardRect(59)));	//登录页的红点
 		TapText("领  取");
 		Assert.DoesNotContain(Host.Drawn, d => d.Kind == "Texture" && d.Rect.Equals(AwardRect(59)));
 
 		Tap(AwardRect(57));
-		Assert.True(GameHost.Shows("购买金币") && GameHost.Shows("强化时装") && GameHost.Shows("修炼技能"));
+		Assert.True(GameHost.Shows("购买铜钱") && GameHost.Shows("强化时装") && GameHost.Shows("修炼技能"));
 		Tap(RowRect(43, 1));	//强化时装的奖励图标
 		Assert.True(Control.guiManager.FindGUI(GUIType.GUI_HINT) is PropsInfoGUI);
 		Assert.True(GameHost.Shows("时装升级的材料"));

@@ -39,7 +39,7 @@ public class StoreTests
 		Assert.Equal(80, rec.Ingot);
 		Assert.Equal(coins + 10000, rec.Coins);
 		Assert.Equal(1, Store(3).iHadBuyTime);
-		Assert.True(GameHost.Shows("获得:\n金币X10000"));
+		Assert.True(GameHost.Shows("获得:\n铜钱X10000"));
 
 		Login(true);
 		Assert.Equal(1, Store(3).iHadBuyTime);
