@@ -91,14 +91,13 @@ public class AchievementMission:Mission
             }
             try
             {
-                tempList.Add(int.Parse(contions[0]));
-                // The need is added before the reward id is parsed, so a bad reward id leaves the
-                // two arrays different lengths.
+                int need = int.Parse(contions[0]);
                 tempRewardList.Add(RewardManager.GetRewardInfo(int.Parse(contions[1])));
+                tempList.Add(need);
             }
             catch (System.Exception e)
             {
-                
+                Debuger.LogError(e.ToString());
             }
         }
         NeedParm = tempList.ToArray();

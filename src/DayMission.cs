@@ -8,9 +8,10 @@ public class DayMission:Mission
     public DayMissionType Type;
     public void CheckCondition(int value)
     {
+         bool completed = State == MissionStatus.ECompleted;
          Value += value;
-         // Logged on every call while completed, not just the one that completed it.
-         if (State == MissionStatus.ECompleted)
+         // Logged only by the call that completes it.
+         if (!completed && State == MissionStatus.ECompleted)
          {
              Statistics.OnMission(Statistics.MissionChallengeType.MISSION_DAY, string.Format("每日任务:{0}", strName));
          }

@@ -568,7 +568,6 @@ public class Fashion
                 eq.iPropId = id;
                 eq.NeedCount = int.Parse(data[1]);
                 equals.Add(eq);
-				break;
             }
             catch (Exception) { continue; }
         }

@@ -442,9 +442,9 @@ public class FashionManagr
     {
         Dictionary<EnumAttrType, int> attrAdded = new Dictionary<EnumAttrType, int>();
 
-        // Returns null, not an empty map, when the new item has no attributes; callers must check
+        // Returns null, not an empty map, when neither item has attributes; callers must check
         // for null before iterating.
-        if (nextAttr == null || nextAttr.Length <= 0)
+        if (nextAttr == null || (nextAttr.Length <= 0 && currAttr == null))
         {
             return null;
         }
@@ -1221,7 +1221,7 @@ public class FashionManagr
     /// <summary>
     /// Merges one attribute into a list, one entry per attribute type. Mode 1 (per type) lets an
     /// ESet entry overwrite the value only when status is true (worn item, or the main weapon);
-    /// otherwise ESet entries are ignored once the type exists. Every other case, including mode 2
+    /// otherwise ESet entries are ignored. Every other case, including mode 2
     /// (cross-type sum), adds values. Example: worn ESet 50 then unworn ESet 80 gives 50.
     /// </summary>
     static void AddCurrAffectAttr(byte type, AffectAttr attr, ref List<AffectAttr> attrList, bool status)
@@ -1243,6 +1243,10 @@ public class FashionManagr
                 }
                 return;
             }
+        }
+        if (type == 1 && attr.eAffectType == EAttrAffectType.ESet && !status)
+        {
+            return;
         }
         // The first entry of a type is copied, not shared, so later additions never change the
         // source fashion's attribute objects.

@@ -84,9 +84,10 @@ public class GiftTip
 				continue;
 			}
 			try {
-				Trigger = new GiftTrigger ();
-				Trigger.Type = (ETrigger)int.Parse (arry_cond [0]);
-				Trigger.Fir_parm = arry_cond [1];
+				GiftTrigger tmpTrigger = new GiftTrigger ();
+				tmpTrigger.Type = (ETrigger)int.Parse (arry_cond [0]);
+				tmpTrigger.Fir_parm = arry_cond [1];
+				Trigger = tmpTrigger;
 
 			} catch (Exception e) {
 			}

@@ -86,7 +86,7 @@ public class RewardInfo
                 }
                 catch (Exception e)
                 {
-                   
+                    Debuger.LogError(e.ToString());
                 }
             }
         }
@@ -141,7 +141,7 @@ public class AwardItem
             }
             catch (Exception e)
             {
-                
+                Debuger.LogError(e.ToString());
             }
         }
         allGoods = list.ToArray();

@@ -96,6 +96,7 @@ public class SkillItem
 			useNeed = skill.useNeed,
 			levelUpNeed = skill.levelUpNeed,
 			strGet = skill.strGet,
+			isLock = skill.isLock,
 			isLevelUpSkill = skill.isLevelUpSkill,
 		};
 	}

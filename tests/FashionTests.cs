@@ -122,6 +122,10 @@ public class FashionTests
 		Assert.Equal(starStones + 2 + 4, PropsManager.GetPropsCount(1002));
 		Assert.Equal(stones + 30, PropsManager.GetPropsCount(1001));
 		Assert.Equal(2, Piece(EFashionType.ECloth, 2).iStar);
+
+		Fashion twoGoods = new Fashion();
+		twoGoods.InitEqualGoods("1001,10|1002,1");	//等值道具有两种：两种都留下
+		Assert.Equal(new[] { 1001, 1002 }, System.Array.ConvertAll(twoGoods.equalGoods, g => g.iPropId));
 	}
 
 	[Fact]
@@ -278,6 +282,10 @@ public class FashionTests
 		Assert.Equal(PlayerManager.player.Attack + 40, attr.iAttack);
 		Assert.Equal("jian", unit.strWeaponFlag);
 		Assert.False(Piece(EFashionType.EWeapon, 2).HadGet);
+
+		int hp = attr.iMaxHp;
+		FashionManagr.HandleChangeFashionAttr(Piece(EFashionType.ECloth, 1), new Fashion(), unit);	//换成没有属性的一件：布衣的加成去掉
+		Assert.Equal(hp - 150, attr.iMaxHp);
 	}
 
 	[Fact]

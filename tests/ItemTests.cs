@@ -57,6 +57,7 @@ public class ItemTests
 		Assert.Equal(0, fourth.iState);
 		PropsManager.HandleGetProps(14, 1);		//技能第四式
 		Assert.Equal(1, fourth.iState);
+		Assert.False(SkillItem.Clone(fourth).isLock);
 		PropsManager.HandleGetProps(15, 1);		//灵宠小白
 		Assert.True(PetManager.IsHadPet(1));
 		Assert.False(record.doubleDrop || record.doubleExp || record.canAutoFight);

@@ -158,6 +158,11 @@ public class RewardTests
 		Assert.Equal(1, Achievement(3).iCurrNeedIndex);
 		Assert.Equal(4f, Achievement(3).Value);
 		Assert.Equal(MissionStatus.ECompleted, Achievement(6).State);
+
+		AchievementMission staged = new AchievementMission();
+		staged.InitCondition("2,1|5,x|10,2");	//奖励号坏的一段整段跳过，目标与奖励仍一一对应
+		Assert.Equal(new[] { 2, 10 }, staged.NeedParm);
+		Assert.Same(RewardManager.GetRewardInfo(2), staged.Reward[1]);
 	}
 
 	[Fact]
