@@ -133,7 +133,7 @@ public class AwardGUI : IGUI
 		numberRect[1] = guiRes.rects[32];
 		numberRect[2] = guiRes.rects[23];
 		numberRect[3] = guiRes.rects[41];
-		numberRect[4] = guiRes.rects[53];
+		numberRect[4] = guiRes.rects[51];
 		
 		nameRect[0] = guiRes.rects[14];
 		nameRect[1] = guiRes.rects[33];

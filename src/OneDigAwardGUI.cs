@@ -140,7 +140,8 @@ public class OneDigAwardGUI : IGUI
         if (toGetGoods != null && finishShow)
         {
             GUI.DrawTexture(guiRes.rects[5], CommonTexture2.PropsColorBGSquare[toGetGoods.bQuality]);
-            if(digMaterials == null)
+            // The material is kept across digs, so ordinary goods are drawn without it.
+            if(digMaterials == null || !isHighQualityProp)
             {
                 GUI.DrawTexture(guiRes.rects[5], toGetGoods.icon);
             }

@@ -135,7 +135,7 @@ public class StoryGUI : IGUI
         fWordStart = 1.5f;
 
         bigCloudRect = guiRes.rects[5];
-        // Stretched to screen width. Note that Window draws with guiRes.rects[5], not this field.
+        // Stretched to screen width for Window.
         bigCloudRect.width = Screen.width;
 
         // Two materials on the same repeating shader. The big cloud layer scrolls at +0.25 and the
@@ -222,8 +222,9 @@ public class StoryGUI : IGUI
             iSwordIndex = (int)fSwordInter % SWORD_TEX_COUNT;
 
             // fToCloseTime stays -1 until the last row is finished, then counts down from
-            // AUTO_CLOSE_TIME. It is set to 0 on expiry so Close fires only once.
-            if (fToCloseTime > 0)
+            // AUTO_CLOSE_TIME while the view has focus. It is set to 0 on expiry so Close fires
+            // only once.
+            if (fToCloseTime > 0 && gdata.isFocus)
             {
                 fToCloseTime -= Time.deltaTime;
                 if (fToCloseTime <= 0)
@@ -284,7 +285,7 @@ public class StoryGUI : IGUI
         GUI.DrawTexture(new Rect(0, 0, Screen.width + 10, Screen.height + 10), guiRes.images[2]);
 
         Graphics.DrawTexture(guiRes.rects[4], guiRes.images[4], smallClundMaterial);
-        Graphics.DrawTexture(guiRes.rects[5], guiRes.images[5], bigClundMaterial);
+        Graphics.DrawTexture(bigCloudRect, guiRes.images[5], bigClundMaterial);
         GUI.DrawTexture(guiRes.rects[6], guiRes.images[6]);
 
         GUI.DrawTexture(guiRes.rects[7], swordTex[iSwordIndex]);
@@ -343,9 +344,7 @@ public class StoryGUI : IGUI
 	public void GUIEvent(int eventType)
 	{
 		Control.guiManager.currentEventType = eventType;
-		// An unfocused screen ignores the event. The timer-driven close therefore does nothing
-		// while another view has focus, and since the timer was already set to 0 it does not
-		// retry.
+		// An unfocused screen ignores the event; the timer-driven close waits for focus.
 		if (!gdata.isFocus)
 		{
 			return;

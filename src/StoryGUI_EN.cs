@@ -176,9 +176,9 @@ public class StoryGUI_EN : IGUI
             // Three sword frames, advancing once per second.
             iSwordIndex = (int)fSwordInter % SWORD_TEX_COUNT;
 
-            // -1 until every row is revealed, then counts down from AUTO_CLOSE_TIME. Clamped to 0
-            // so the close fires only once.
-            if (fToCloseTime > 0)
+            // -1 until every row is revealed, then counts down from AUTO_CLOSE_TIME while the
+            // view has focus. Clamped to 0 so the close fires only once.
+            if (fToCloseTime > 0 && gdata.isFocus)
             {
                 fToCloseTime -= Time.deltaTime;
                 if (fToCloseTime <= 0)
@@ -228,7 +228,7 @@ public class StoryGUI_EN : IGUI
         GUI.DrawTexture(new Rect(0, 0, Screen.width + 10, Screen.height + 10), guiRes.images[2]);
 
         Graphics.DrawTexture(guiRes.rects[4], guiRes.images[4], smallClundMaterial);
-        Graphics.DrawTexture(guiRes.rects[5], guiRes.images[5], bigClundMaterial);
+        Graphics.DrawTexture(bigCloudRect, guiRes.images[5], bigClundMaterial);
         GUI.DrawTexture(guiRes.rects[6], guiRes.images[6]);
 
         GUI.DrawTexture(guiRes.rects[7], swordTex[iSwordIndex]);
@@ -286,7 +286,7 @@ public class StoryGUI_EN : IGUI
     public void GUIEvent(int eventType)
     {
         Control.guiManager.currentEventType = eventType;
-        // Returns early while unfocused, so an expired auto-close timer is lost and never retried.
+        // Returns early while unfocused; the auto-close timer waits for focus.
         if (!gdata.isFocus)
         {
             return;

@@ -91,6 +91,11 @@ public class TenDigAwardGUI : IGUI
 
             // Stays -1 when there are no prizes, which keeps Action from animating.
             iShowDigIndex = 0;
+            isHighQualityProp = (digProps.Length > 0 && digProps[0].bQuality >= (int)EmPropsQuality.Orange);
+            if (isHighQualityProp)
+            {
+                Control.audioManager.PlaySound("ui/wabao_huode_gaopin", 0, 0);
+            }
         }
 	}
 
@@ -366,9 +371,9 @@ public class TenDigAwardGUI : IGUI
                     guiRes.images[6]);
             }
         }
-        // Counts in groups of MIN_COUNT rounded up, times one cell height. For example, 12 prizes
-        // give 2 × the height.
-        slide.MaxLength = (((digProps.Length / MIN_COUNT) + ((digProps.Length % MIN_COUNT) > 0 ? 1 : 0)) * guiRes.rects[33].height);
+        // Counts rows of COUNT_PET_LINE rounded up, times one cell height. For example, 12 prizes
+        // give 3 × the height.
+        slide.MaxLength = (((digProps.Length / COUNT_PET_LINE) + ((digProps.Length % COUNT_PET_LINE) > 0 ? 1 : 0)) * guiRes.rects[33].height);
         GUI.EndGroup();
     }
 
@@ -496,6 +501,11 @@ public class TenDigAwardGUI : IGUI
 		// Starts at 0 even when awards is null or empty. Action would then read digProps.Length,
 		// so callers should pass a non-empty array.
 		iShowDigIndex = 0;
+		isHighQualityProp = (digProps[0].bQuality >= (int)EmPropsQuality.Orange);
+		if (isHighQualityProp)
+		{
+			Control.audioManager.PlaySound("ui/wabao_huode_gaopin", 0, 0);
+		}
 
 		if (digMaterials != null)
 		{

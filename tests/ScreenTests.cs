@@ -220,6 +220,11 @@ public class ScreenTests
 		Assert.Contains("piantou3", Control.audioManager.PlayingSounds);
 		Assert.False(Control.isHadBeginGame);
 
+		IGUI dialog = new ShowDesGUI("", "", null);
+		Control.guiManager.OpenGUI(dialog);	//上层另有界面：自动关闭等它关上
+		Host.Run(200);
+		Assert.NotNull(Screen(71));
+		Control.guiManager.CloseGUI(dialog.GetGUIData().id);
 		Host.Run(200);
 		Assert.Null(Screen(71));
 		Assert.DoesNotContain("piantou3", Control.audioManager.PlayingSounds);
