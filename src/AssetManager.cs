@@ -234,6 +234,8 @@ public class AssetManager : MonoBehaviour {
 			}else{
 				asset_bundle = www.assetBundle;																//如果网络没问题则将www的资源赋值给asset_bundle
 				FinishLoadAsset(asset_req,asset_bundle);													//如果执行到此处则表示已经加载玩
+				www.Dispose();
+				www = null;
 			}
 
 		}else{																							//否则加载Resources里的assetbundle资源
@@ -254,10 +256,11 @@ public class AssetManager : MonoBehaviour {
 				FinishLoadAsset(asset_req,asset_bundle);
 			}
 			
-			// The raw bytes are released whether or not the bundle was created;
-			// Resources.UnloadAsset with null is not expected here since data was checked only in
-			// one branch.
-			Resources.UnloadAsset(data);
+			// The raw bytes are released whether or not the bundle was created; a missing resource
+			// has nothing to release.
+			if(data != null){
+				Resources.UnloadAsset(data);
+			}
 			data = null;
 		}
 		// Clearing doing_event lets Update dequeue the next request on the following frame.
@@ -295,6 +298,9 @@ public class AssetManager : MonoBehaviour {
 			}
 		}catch (System.Exception ex){
 			Debuger.LogError("++++++++++++++++++    " + ex.Message);
+			if(asset_bundle){
+				asset_bundle.Unload(false);
+			}
             asset_req.OnAssetLoadFailed(ex.Message);
 		}
 	}
@@ -502,17 +508,19 @@ public class ElementAsset
 	/// <returns></returns>
 	public SkinnedMeshRenderer GetSkinnedMeshRenderer(string material)
 	{
+        GameObject _go = null;
         try
         {
-            GameObject _go = UnityEngine.Object.Instantiate(rendererObject) as GameObject;
-            // A material name missing from the dictionary throws; it is logged and null is
-            // returned, and Generate does not check for null.
+            _go = UnityEngine.Object.Instantiate(rendererObject) as GameObject;
+            // A material name missing from the dictionary throws; it is logged, the instance is
+            // destroyed and null is returned, which Generate skips.
             _go.renderer.material = materials[material];
             return _go.renderer as SkinnedMeshRenderer;
         }
         catch (System.Exception)
         {
             Debuger.LogError("   material=  " + material);
+            UnityEngine.Object.Destroy(_go);
         }
         return null;
 	}
@@ -989,6 +997,10 @@ public class CharacterDownloader
             }
 			
 			SkinnedMeshRenderer render = asset.GetSkinnedMeshRenderer(ce.strMaterialName);			
+            if (render == null)
+            {
+                continue;
+            }
             for (int i = 0; i < render.materials.Length; i++)
             {
                 // Rim colour is set only on materials whose shader name contains "rimlight",

@@ -4,14 +4,13 @@ public class CameraLookTimer : EventTimer {
     private float lastDis;
 
     /// <summary>
-    /// When lookAt is null the camera is not moved, yet OnTimeUp still resets it, with lastDis at
-    /// 0.
+    /// When lookAt is null the camera is not moved, and OnTimeUp resets it at its current distance.
     /// </summary>
     public CameraLookTimer(int endTime, bool isRemove, Transform lookAt, float dis)
         : base(endTime, isRemove) {
+            lastDis = Control.sceneManager.GetCameraDist();
             if (lookAt != null)
             {
-                lastDis = Control.sceneManager.GetCameraDist();
                 Control.sceneManager.SetCamera(lookAt, dis, lookAt.position);
                 Control.sceneManager.SetTargetFlag(true);
             }

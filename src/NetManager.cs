@@ -144,7 +144,9 @@ public class NetManager
         }
         catch (Exception ex)
         {
-            isReq = false;
+            // No answer or an unreadable one: Update closes the wait panel and shows a request error.
+            netReq.iResult = -1;
+            netReqs.Enqueue(netReq);
             Debuger.LogError(ex.ToString());
         }
     }
@@ -204,7 +206,7 @@ public class NetManager
     {
         Log(type, time, cost_type, cost_value, cost_content);
         Thread processThread = new Thread(SendLogThread);
-        processThread.Start();
+        processThread.Start(st);
     }
 
     private void Log(LogType type, int time = 0, byte cost_type = 1, float cost_value = 1, string cost_content = "")
@@ -225,9 +227,10 @@ public class NetManager
     string aTemp = "p42z4PiNOoELxOrxoDBwzIG8y+HFGGhJKHJaLTqVRJKQQiFSmNgFh60Bax8uogf2";
     string bTemp = "+cRbdacZPbYPv6y5zJzjfKg2yNPXE7MWNzf7INx8GfdrDUmt0HSCnma1i3bZ2FrZ";
     string cTemp = "0lEC9HxB1og8AKiZUbaKaV0GZVlZDjOoOSIyeZgerCoCJlYeJOtRwsQtSPdS0Nu62duEWxXHp92DUTGn5E/9sQ==";
-    private void SendLogThread()
+    // Each send takes its own copy of st, so a later Log cannot overwrite or clear it.
+    private void SendLogThread(object log)
     {
-        GetResponseData(st, SEND_LOG_URL, 4000);
+        GetResponseData((string)log, SEND_LOG_URL, 4000);
         st = string.Empty;
     }
 

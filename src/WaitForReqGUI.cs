@@ -51,14 +51,8 @@ public class WaitForReqGUI : IGUI
 		gdata = null;
 	}
 
-	//请求失败（无回应）时 NetManager 只清掉 isReq，没有 CallBack：请求结束即关闭，不再屏蔽输入
 	public void Action()
-	{
-		if (!Control.netManager.isReq)
-		{
-			Control.guiManager.CloseGUI(GUIType.WAIT_FOR_REQ);
-		}
-	}
+	{ }
 
 	public void Draw()
 	{

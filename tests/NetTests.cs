@@ -83,13 +83,14 @@ public class NetTests : IDisposable
 	}
 
 	[Fact]
-	public void WithTheServerDownTheWaitEndsWithoutAMessage()
+	public void WithTheServerDownTheWaitEndsWithARequestError()
 	{
 		LoginWithServer(false);
 
 		Redeem("WELCOME");
 
 		Assert.False(Control.netManager.isReq);
-		Assert.Null(Control.guiManager.FindGUI(1));
+		Assert.NotNull(Control.guiManager.FindGUI(1));
+		Assert.True(GameHost.Shows("请求错误"));
 	}
 }
