@@ -21,7 +21,7 @@ public class DropAssetEvent : IAssetEvent {
         // between 0 and 5.
         if (dropData.iTempleteId > 1000)
         {
-            Control.assetManager.LoadAsset(new DropEffectAssetEvent(drop_effect[(int)dropData.iQuality], go), Resource.S_DIR + "ef/sk/");
+            Control.assetManager.LoadAsset(new DropEffectAssetEvent(drop_effect[dropData.iQuality], go), Resource.S_DIR + "ef/sk/");
         }
 	
 		return true;

@@ -746,12 +746,12 @@ public class MilitaryBornSync : BornSync
 			}
 			
 			if(unit.iRealId == SceneManager.sceneCore.LocalPlayerId){
-				unit.myNameColor = Utils.GetNameColor(unit.iRealId == SceneManager.sceneCore.LocalPlayerId, unit.uType, (EMonsterType)((byte)unit.iSmallType), true ,0);
+				unit.myNameColor = Utils.GetNameColor(unit.iRealId == SceneManager.sceneCore.LocalPlayerId, unit.uType, (EMonsterType)unit.iSmallType, true ,0);
 			}
 			else{
 				// For everyone other than the local player this reads
 				// PlayerManager.playerState.bCamp, so the local player must already be loaded.
-				unit.myNameColor = Utils.GetNameColor(unit.iRealId == SceneManager.sceneCore.LocalPlayerId, unit.uType, (EMonsterType)((byte)unit.iSmallType), unit.bCamp == PlayerManager.playerState.bCamp, unit.bCamp);
+				unit.myNameColor = Utils.GetNameColor(unit.iRealId == SceneManager.sceneCore.LocalPlayerId, unit.uType, (EMonsterType)unit.iSmallType, unit.bCamp == PlayerManager.playerState.bCamp, unit.bCamp);
 			}
 
 			//加载完成时还原被击与死亡视效
