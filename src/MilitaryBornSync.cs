@@ -440,8 +440,8 @@ public class MilitaryBornSync : BornSync
 		case ComponentEngine.EUnitType.EMonster:
 
 			character.tag = "Monster";
-			// Small types 3 and 4 get their own monster layer; all other monsters go on layer 10.
-			if (this.smallType == 3 || this.smallType == 4) {
+			// Bosses and big bosses get their own monster layer; all other monsters go on layer 10.
+			if (this.smallType == (int)EMonsterType.EBoss || this.smallType == (int)EMonsterType.EBigBoss) {
 				Layers.SetLayer (character, Layers.LAYER_NB_MONSTER);
 			} else {
 				Layers.SetLayer (character, 10);
@@ -468,7 +468,7 @@ public class MilitaryBornSync : BornSync
             MilitaryBornSync.InitSkillData(ref unit, this);
 
             unit.isShowName = false;
-            unit.isShowHp = unit.iSmallType == 1;
+            unit.isShowHp = unit.iSmallType == (int)EMonsterType.EElite;
 				
 			unit.InitComponent ();
 		        unit.Controller.slopeLimit = 60;
@@ -483,16 +483,16 @@ public class MilitaryBornSync : BornSync
                             Utils.ChangeSkinTexture (character, tex_2d);
 
                         }
-                    // Small type 3 plays boss music in checkpoint scenes; small type 2 and the
+                    // A boss plays boss music in checkpoint scenes; special monsters and the
                     // rest get different position marker textures.
-                    if (smallType == 3) {
+                    if (smallType == (int)EMonsterType.EBoss) {
                             if (DomeSceneCore.Instance.eSceneType == ESceneType.ECheckpoint) {
                                     Control.audioManager.PlayMusic (EMUSIC_TYPE.EMUSIC_BOSS);
                                 }
-                            if (DomeSceneCore.Instance.bSmallType == 1) {
+                            if (DomeSceneCore.Instance.bSmallType == (byte)CheckpointType.EBoss) {
                                     Control.sceneManager.Curr_Boss_Unit = unit;
                                 }
-                        } else if (smallType == 2) {
+                        } else if (smallType == (int)EMonsterType.ESpecial) {
                             unit.AddComponent<PosSignComponent>().Init (CommonTexture2.monsterFlagTexture [1],CommonTexture2.monsterFlagTexture[2]);
                         } else {
                             unit.AddComponent<PosSignComponent>().Init (CommonTexture2.monsterFlagTexture [0], null);
