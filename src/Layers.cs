@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public static class Layers
 {
-	//精英/首领怪物层（其他怪物在 10 层）
+	//首领、大首领怪物层（其他怪物在 10 层）
 	public const int LAYER_NB_MONSTER = 13;
 
 	/// <summary>
