@@ -41,7 +41,7 @@ public class ActivityMainGUI : IGUI, IPropModify
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)GUIType.ACTIVITY;
+		gdata.id = GUIType.ACTIVITY;
 		
 		guiRes	= new GUIResource("ActivityMainGUI");
 		
@@ -310,7 +310,7 @@ public class ActivityMainGUI : IGUI, IPropModify
 		item.strName = PlayerManager.player.strName;
 		item.strModelName = PlayerManager.player.strBaseModel;
 		item.elements = PlayerManager.player.elements;
-		item.iInGUI = (int)gdata.id;
+		item.iInGUI = gdata.id;
 		item.fSize = 1.35f;
 		Control.assetManager.SetActorBornAsset(item);
 		
@@ -400,7 +400,7 @@ public class ActivityMainGUI : IGUI, IPropModify
 		{
 			GUI.BeginGroup(new Rect(gdata.x, gdata.y, gdata.width, gdata.height));
 			
-			MainWindow((int)gdata.id);
+			MainWindow(gdata.id);
 			
 			GUI.EndGroup();
 		}
@@ -485,7 +485,7 @@ public class ActivityMainGUI : IGUI, IPropModify
 			{
 				return;
 			}
-			Control.guiManager.CloseGUI((int)GUIType.GUI_HINT);
+			Control.guiManager.CloseGUI(GUIType.GUI_HINT);
 			
 			Control.audioManager.PlaySound("ui/anjian");
 			switch((GuiEvents)eventType)

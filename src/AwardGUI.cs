@@ -72,7 +72,7 @@ public class AwardGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)GUIType.GUI_AWARD;
+		gdata.id = GUIType.GUI_AWARD;
 		
 		guiRes	 = new GUIResource("MainAwardGUI");
 		
@@ -227,7 +227,7 @@ public class AwardGUI : IGUI
 		{
 			GUI.BeginGroup(new Rect(gdata.x, gdata.y, gdata.width, gdata.height));
 			
-			MainWindow((int)gdata.id);
+			MainWindow(gdata.id);
 			
 			GUI.EndGroup();
 		}
@@ -438,7 +438,7 @@ public class AwardGUI : IGUI
 		
 		for(int i = 0; i < show.Length; i ++)
 		{
-			awardShow = (AwardShow)show[i];
+			awardShow = show[i];
 			GUI.DrawTexture(icon_rect,CommonTexture2.PropsColorBGSquare[awardShow.iQuality]);
 			GUI.DrawTexture(icon_rect,awardShow.icon);
 		
@@ -535,7 +535,7 @@ public class AwardGUI : IGUI
 			{
 				return;
 			}
-			Control.guiManager.CloseGUI((int)GUIType.GUI_HINT);
+			Control.guiManager.CloseGUI(GUIType.GUI_HINT);
 			
 			Control.audioManager.PlaySound("ui/anjian");
 			switch((GuiEvents)eventType)

@@ -462,12 +462,12 @@ public class FightGUI : MonoBehaviour
 		switch (type)
 		{
 		case WarningType.ETwenty:
-			bossWarningTex = (Texture2D)guiRes.images[79];
+			bossWarningTex = guiRes.images[79];
 			bossWarningRect = guiRes.rects[79];
 			bossWarningFlashFlag = true;
 			break;
 		case WarningType.EKillLastMonster:
-			bossWarningTex = (Texture2D)guiRes.images[78];
+			bossWarningTex = guiRes.images[78];
 			bossWarningRect = guiRes.rects[78];
 			bossWarningFlashFlag = true;
 			break;
@@ -492,27 +492,27 @@ public class FightGUI : MonoBehaviour
 		switch (scene_type)
 		{
         case CheckpointType.ENormal:
-            bossWarningTex = (Texture2D)guiRes.images[77];
+            bossWarningTex = guiRes.images[77];
             bossWarningRect = guiRes.rects[77];
             bossWarningFlashFlag = false;
 		    break;
         case CheckpointType.EDestroyTower:
-            bossWarningTex = (Texture2D)guiRes.images[69];
+            bossWarningTex = guiRes.images[69];
             bossWarningRect = guiRes.rects[69];
             bossWarningFlashFlag = false;
             break;
         case CheckpointType.EGuardTower:
-            bossWarningTex = (Texture2D)guiRes.images[68];
+            bossWarningTex = guiRes.images[68];
             bossWarningRect = guiRes.rects[68];
             bossWarningFlashFlag = false;
             break;
         case CheckpointType.EBoss:
-            bossWarningTex = (Texture2D)guiRes.images[30];
+            bossWarningTex = guiRes.images[30];
             bossWarningRect = guiRes.rects[30];
             bossWarningFlashFlag = true;
             break;
         case CheckpointType.EEscort:
-            bossWarningTex = (Texture2D)guiRes.images[73];
+            bossWarningTex = guiRes.images[73];
             bossWarningRect = guiRes.rects[73];
             bossWarningFlashFlag = false;
             break;

@@ -129,7 +129,7 @@ public class GUIManager : MonoBehaviour
 		case 12:
 			OpenGUI(new DigGUI());
 			break;
-		case (int)GUIType.GUI_AWARD:
+		case GUIType.GUI_AWARD:
 			OpenGUI(new AwardGUI());
 			break;
 		case 8:		//死亡引导打开的复活：免费
