@@ -25,7 +25,7 @@ public class ActivityMainGUI : IGUI, IPropModify
 	public SkillGUI		skillGUI	= null;
 	public PetGUI		petGUI		= null;
 	GameObject player;
-	public int	tempInt	= 0;
+	public int	clickedAct	= 0;
 	public int	currentAct	= 0;
 	
 	ModelView	modelView = null;
@@ -425,9 +425,9 @@ public class ActivityMainGUI : IGUI, IPropModify
 		{
 			if ( GUI.Button(tagTexRect[i], string.Empty, tagStyle[i]) )
 			{
-				// The clicked index is staged in tempInt because GUIEvent receives only an event
+				// The clicked index is staged in clickedAct because GUIEvent receives only an event
 				// type.
-				tempInt = i;
+				clickedAct = i;
 				GUIEvent((int)GuiEvents.BTN_TAB_CHANGE);
 			}
 			
@@ -500,9 +500,9 @@ public class ActivityMainGUI : IGUI, IPropModify
 				break;
 			case GuiEvents.BTN_TAB_CHANGE:
 				// Re-clicking the current tab does nothing; OpenSonGUI also updates currentAct.
-				if(tempInt != currentAct)
+				if(clickedAct != currentAct)
 				{
-					OpenSonGUI(tempInt);
+					OpenSonGUI(clickedAct);
 				}
 				break;
 			case GuiEvents.BTN_ENTER_FUBEN:

@@ -29,7 +29,7 @@ public class AwardGUI : IGUI
 	Texture2D[]	tagActiveTex = null;
 	GUIStyle[]	tagStyle	= null;
 
-	public int	tempInt	= 0;
+	public int	clickedAct	= 0;
 	public int	currentAct	= 0;
 	
 	private int[] ShowAct;
@@ -242,7 +242,7 @@ public class AwardGUI : IGUI
 		{
 			if ( GUI.Button(tagTexRect[i], string.Empty, tagStyle[ShowAct[i]]) )
 			{
-				tempInt = ShowAct[i];
+				clickedAct = ShowAct[i];
 				GUIEvent((int)GuiEvents.BTN_TAB_CHANGE);
 			}
 			
@@ -565,9 +565,9 @@ public class AwardGUI : IGUI
 				}
 				break;
 			case GuiEvents.BTN_TAB_CHANGE:
-				if(tempInt != currentAct)
+				if(clickedAct != currentAct)
 				{
-					currentAct = tempInt;
+					currentAct = clickedAct;
 				}
 				break;
 			case GuiEvents.BTN_ENTER_FUBEN:
