@@ -75,7 +75,7 @@ public class ActivityMainGUI : IGUI, IPropModify
 		tagNormalTex[3] = guiRes.images[7];
 		tagNormalTex[4] = guiRes.images[8];
 		
-		tagActiveTex = new Texture2D[5];
+		tagActiveTex = new Texture2D[MAX_TAB];
 		
 		tagActiveTex[0] = guiRes.images[13];
 		tagActiveTex[1] = guiRes.images[11];

@@ -619,7 +619,7 @@ public class FightGUI : MonoBehaviour
 		GUI.Label(
 			guiRes.rects[10],
 			Utils.GetTimeFormat(fFightTime, 1),
-			CommonText.str16rightStyles[5]);
+			CommonText.str16rightStyles[(int)ETextStyle.Yellow]);
 
 		// 最后5秒。
 		if (fLimitTime > 0
@@ -984,7 +984,7 @@ public class FightGUI : MonoBehaviour
 					}
 					GUI.Label(conditionLabelRect[i], 
 						string.Format("{0} {1}", conditons[i].strComplete, conditons[i].strProgress),
-						CommonText.str16leftStyles[5]);
+						CommonText.str16leftStyles[(int)ETextStyle.Yellow]);
 				}
 				
 				if (GUI.Button(guiRes.rects[60], string.Empty, GUIStyle.none))
