@@ -214,8 +214,7 @@ public class ChooseFubenGUI : IGUI
 		s.iNeedTili = file.GetInt();
 		s.iNeedPower = file.GetInt();
 		s.SetLoginTips(file.GetString());
-		string conditions = file.GetString();
-		s.SetCondition(conditions, file.GetInt());
+		s.SetCondition(file.GetString(), file.GetInt());
 		s.iCompleteTime = file.GetInt();
 		s.fBornMonsterDuration = file.GetFloat();
 		s.iReliveTime = file.GetInt();
