@@ -42,10 +42,10 @@ public class SkillGUI : IGUI, IPropModify
 		}
 		foreach (string item in state.Split('|'))
 		{
-			string[] temp = item.Split(',');
+			string[] parts = item.Split(',');
 			try
 			{
-				skillStates[int.Parse(temp[0])] = new int[] { int.Parse(temp[1]), int.Parse(temp[2]) };
+				skillStates[int.Parse(parts[0])] = new int[] { int.Parse(parts[1]), int.Parse(parts[2]) };
 			}
 			catch (Exception)
 			{
