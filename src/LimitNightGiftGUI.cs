@@ -248,7 +248,7 @@ public class LimitNightGiftGUI : IGUI , IPropModify
 	
 	public int CurrentClickButton()
 	{
-		return 0;
+		return (int)PageButton.NONE;
 	}
 	
     public void DrawHintBox(Rect targetposition, bool showme, HintType type){

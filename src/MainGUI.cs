@@ -496,7 +496,7 @@ public class MainGUI : IGUI, IPropModify
     
     public int CurrentClickButton()
 	{
-	    return 0;
+	    return (int)PageButton.NONE;
 	}
 	
     public void DrawHintBox(Rect targetposition, bool showme, HintType type){

@@ -394,7 +394,7 @@ public class NightGiftGUI : IGUI, IPropModify
         {
             return;
         }
-        Control.guiManager.CloseGUI(4);
+        Control.guiManager.CloseGUI(GUIDef.PopUpGUI);
         Control.audioManager.PlaySound("ui/anjian");
         switch ((Buttons)eventType)
         {

@@ -28,7 +28,7 @@ public class OneDigAwardGUI : IGUI
         {
             // Quality 2 and above counts as high quality. These goods get a highlight shader and a
             // special sound, and their animation plays at half speed.
-            isHighQualityProp = toGetGoods.bQuality >= 2;
+            isHighQualityProp = toGetGoods.bQuality >= (int)EmPropsQuality.Orange;
             if (isHighQualityProp)
             {
                 digMaterials = new Material(Shader.Find("TalraLia/UI Effect/HighLight"));
@@ -282,7 +282,7 @@ public class OneDigAwardGUI : IGUI
         fShowInter = 0f;
         if (toGetGoods != null)
         {
-            isHighQualityProp = toGetGoods.bQuality >= 2;
+            isHighQualityProp = toGetGoods.bQuality >= (int)EmPropsQuality.Orange;
             if (isHighQualityProp)
             {
                 Control.audioManager.PlaySound("ui/wabao_huode_gaopin");

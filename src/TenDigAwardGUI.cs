@@ -437,7 +437,7 @@ public class TenDigAwardGUI : IGUI
 	/// <returns></returns>
 	public int CurrentClickButton()
 	{
-		return 0;
+		return (int)PageButton.NONE;
 	}
 
 	/// <summary>
