@@ -44,9 +44,9 @@ public class FashionManagr
 
     public static void CheckAllFashionNeed()
     {
-        CheckFashionNeed(EFashionType.ECloth, 61);
-        CheckFashionNeed(EFashionType.EWeapon, 62);
-        CheckFashionNeed(EFashionType.EHead, 63);
+        CheckFashionNeed(EFashionType.ECloth, ButtonDef.GUI_TYPE_CLOTH);
+        CheckFashionNeed(EFashionType.EWeapon, ButtonDef.GUI_TYPE_WEAPON);
+        CheckFashionNeed(EFashionType.EHead, ButtonDef.GUI_TYPE_HEAD);
     }
 
     /// <summary>
@@ -587,19 +587,19 @@ public class FashionManagr
             case EFashionType.ECloth:
                 // Window ids pair with types as 61 cloth, 63 head and 62 weapon, the same mapping
                 // CheckAllFashionNeed uses.
-                if (Control.guiManager.FindGUI(61) != null)
+                if (Control.guiManager.FindGUI((int)EGUIWindow.FashionCloth) != null)
                 {
                     guiOpen = true;
                 }
                 break;
             case EFashionType.EHead:
-                if (Control.guiManager.FindGUI(63) != null)
+                if (Control.guiManager.FindGUI((int)EGUIWindow.FashionHead) != null)
                 {
                     guiOpen = true;
                 }
                 break;
             case EFashionType.EWeapon:
-                if (Control.guiManager.FindGUI(62) != null)
+                if (Control.guiManager.FindGUI((int)EGUIWindow.FashionWeapon) != null)
                 {
                     guiOpen = true;
                 }

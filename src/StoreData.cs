@@ -589,7 +589,7 @@ public class StoreData
 
     private void OpenGUI()
     {
-        StoreGUI gui = (StoreGUI)Control.guiManager.FindGUI(57);
+        StoreGUI gui = (StoreGUI)Control.guiManager.FindGUI((int)EGUIType.eStoreGUI);
         switch (ConsumeType)
         {
             case EComsumeType.EIngot:
