@@ -875,7 +875,7 @@ public class Goods
         }
         else
         {
-            Control.guiManager.OpenGUI(new TipsInfoGUI(2f, string.Format(S._("需求{0}不足!"), strName), false, (TipsInfoGUI.TipsEnd)null));
+            Control.guiManager.OpenGUI(new TipsInfoGUI(2f, string.Format(S._("需求{0}不足!"), strName), false, null));
         }
     }
 
