@@ -43,14 +43,14 @@ public class LoginReward
         {
                 try
                 {
-                    string[] temp1 = v.Split(new char[] { ',' });
+                    string[] goodData = v.Split(new char[] { ',' });
                     Goods gd = new Goods();
-                    gd.iPropId = int.Parse(temp1[0]);
+                    gd.iPropId = int.Parse(goodData[0]);
                     if (gd.iPropId <= 0)
                     {
                        continue;
                     }                        
-                    gd.NeedCount = int.Parse(temp1[1]);
+                    gd.NeedCount = int.Parse(goodData[1]);
                     PropsManager.GetPropBaseInfo(ref gd);
                     tempList.Add(gd);
                     if (propName != string.Empty)

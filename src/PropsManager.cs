@@ -57,11 +57,11 @@ public class PropsManager {
                     }
                     try
                     {
-                        int iTemp = int.Parse(pTemp[0]);
+                        int iTempleteId = int.Parse(pTemp[0]);
                         int iCurrStack = int.Parse(pTemp[1]);
                         // CreateProps clones the loaded definition, so LoadPropsFromDat must run
                         // first or names and icons stay empty.
-                        myProps.Add(CreateProps(iTemp, iCurrStack));
+                        myProps.Add(CreateProps(iTempleteId, iCurrStack));
                     }
                     catch (Exception)
                     {

@@ -115,11 +115,11 @@ public class StoreData
 
         List<Goods> tmpGoods = new List<Goods>();
         string strTemp       = string.Empty;
-        foreach (var VARIABLE in goodList)
+        foreach (var oneGood in goodList)
         {
             try
             {
-                string[] temp = VARIABLE.Split(',');
+                string[] temp = oneGood.Split(',');
                 Goods item = new Goods();
                 item.iPropId = Int32.Parse(temp[0]);
                 if (item.iPropId <= 0)
@@ -189,11 +189,11 @@ public class StoreData
 
         List<Goods> tmpGoods = new List<Goods>();
         string strTemp = string.Empty;
-        foreach (var VARIABLE in goodList)
+        foreach (var oneGood in goodList)
         {
             try
             {
-                string[] temp = VARIABLE.Split(',');
+                string[] temp = oneGood.Split(',');
                 Goods item = new Goods();
                 item.iPropId = Int32.Parse(temp[0]);
                 if (item.iPropId <= 0)
