@@ -1127,40 +1127,40 @@ public class FashionManagr
     public static void SumAllFashionSumAttr()
     {
         sumAttrList.Clear();
-        AffectAttr[] headAttrs = myFashionsAffectAttr[EFashionType.EHead];
-        foreach (AffectAttr attr in headAttrs)
+        AffectAttr[] typeAttrs = myFashionsAffectAttr[EFashionType.EHead];
+        foreach (AffectAttr attr in typeAttrs)
         {
             AddCurrAffectAttr(2, attr, ref sumAttrList, false);
         }
 
-        headAttrs = myFashionsAffectAttr[EFashionType.ECloth];
-        foreach (AffectAttr attr in headAttrs)
+        typeAttrs = myFashionsAffectAttr[EFashionType.ECloth];
+        foreach (AffectAttr attr in typeAttrs)
         {
             AddCurrAffectAttr(2, attr, ref sumAttrList, false);
         }
         
-		headAttrs = myFashionsAffectAttr[EFashionType.EWeapon];
-		foreach (AffectAttr attr in headAttrs)
+		typeAttrs = myFashionsAffectAttr[EFashionType.EWeapon];
+		foreach (AffectAttr attr in typeAttrs)
 		{
 			AddCurrAffectAttr(2, attr, ref sumAttrList,false);
 		}
 
 
 		sumRealAttrList.Clear();
-		headAttrs = myFashionsRealAffectAttr[EFashionType.EHead];
-		foreach (AffectAttr attr in headAttrs)
+		typeAttrs = myFashionsRealAffectAttr[EFashionType.EHead];
+		foreach (AffectAttr attr in typeAttrs)
 		{
 			AddCurrAffectAttr(2, attr, ref sumRealAttrList, false);
 		}
 
-		headAttrs = myFashionsRealAffectAttr[EFashionType.ECloth];
-		foreach (AffectAttr attr in headAttrs)
+		typeAttrs = myFashionsRealAffectAttr[EFashionType.ECloth];
+		foreach (AffectAttr attr in typeAttrs)
 		{
 			AddCurrAffectAttr(2, attr, ref sumRealAttrList, false);
 		}
 
-		headAttrs = myFashionsRealAffectAttr[EFashionType.EWeapon];
-		foreach (AffectAttr attr in headAttrs)
+		typeAttrs = myFashionsRealAffectAttr[EFashionType.EWeapon];
+		foreach (AffectAttr attr in typeAttrs)
 		{
 			AddCurrAffectAttr(2, attr, ref sumRealAttrList, false);
 		}
