@@ -45,7 +45,7 @@ public class RewardTests
 		return r;
 	}
 
-	// 登录按钮的处理（Control.BeginGame）停在第一行 NetManager.A_SL（隐藏字符串，GAPS §5）：这是它其后的两步
+	// 登录按钮的处理（Control.BeginGame）停在第一行 NetManager.A_SL（隐藏字符串）：这是它其后的两步
 	static void BeginGame()
 	{
 		Control.isHadBeginGame = true;

@@ -43,7 +43,7 @@ public class ScreenTests
 	}
 
 	// The login button's handler (Control.BeginGame) stops at its first line, NetManager.A_SL, which
-	// throws on the hidden strings (GAPS §5); these are its next two steps for a saved game.
+	// throws on the hidden strings; these are its next two steps for a saved game.
 	static void BeginGame()
 	{
 		Control.isHadBeginGame = true;
