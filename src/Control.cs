@@ -337,7 +337,7 @@ public class Control : MonoBehaviour
 		{
 			if(!isHadBeginGame)//开始游戏
 			{
-				if(guiManager.FindGUI(71)==null)
+				if(guiManager.FindGUI((int)GUIENUM.StoryGUI)==null)
 				{
 					Graphics.DrawBGImage();
 					
@@ -352,7 +352,7 @@ public class Control : MonoBehaviour
 			}
 			else
 			{
-				GUI.DrawTexture(Resource.tipsRes.rects[5],(Texture)Resource.tipsRes.images[5]);
+				GUI.DrawTexture(Resource.tipsRes.rects[5],Resource.tipsRes.images[5]);
 				
 				GUI.Label(Resource.tipsRes.rects[4],  string.Format(S._("小提示：{0}"),Resource.curLoadingTips), CommonText.str24middleStyles[0]);
 				
@@ -379,7 +379,7 @@ public class Control : MonoBehaviour
 		{
 			if(isHadBeginGame && !hadAllStaticData)
 			{
-				GUI.DrawTexture(Resource.tipsRes.rects[5],(Texture)Resource.tipsRes.images[5]);
+				GUI.DrawTexture(Resource.tipsRes.rects[5],Resource.tipsRes.images[5]);
 				
 				GUI.Label(Resource.tipsRes.rects[4],  string.Format(S._("小提示：{0}"),SceneManager.DEFAULT_TIPS), CommonText.str24middleStyles[0]);
 				
@@ -485,7 +485,7 @@ public class Control : MonoBehaviour
 			return;
 		}
 
-		bool isNewDay = false;
+		bool isSameDay = false;
 		if(isHadRecord && PlayerPrefs.HasKey(RecordId.LAST_EXIT_TIME))
 		{
 			string last_time = PlayerPrefs.GetString(RecordId.LAST_EXIT_TIME);
@@ -494,7 +494,7 @@ public class Control : MonoBehaviour
 				System.DateTime lastTime=System.DateTime.Parse(last_time);
 				System.DateTime today = System.DateTime.Now;
 				
-				isNewDay = today.Year==lastTime.Year && today.Month==lastTime.Month && today.Day==lastTime.Day;
+				isSameDay = today.Year==lastTime.Year && today.Month==lastTime.Month && today.Day==lastTime.Day;
 			}
 		}
 
@@ -513,7 +513,7 @@ public class Control : MonoBehaviour
 		ChooseFubenGUI.LoadAllSceneDataFromDat();
 		CURR_BAR_VALUE += 40;
 
-		RewardManager.LoadMissionInfo(isNewDay);
+		RewardManager.LoadMissionInfo(isSameDay);
 		StoreManager.LoadAllStoreDataFromDat();
 		CURR_BAR_VALUE += 20;
 		skillManager.LoadSkillInfosFromDat();
@@ -537,8 +537,8 @@ public class Control : MonoBehaviour
 
 		CameraAnimationManager.LoadCloseUpData();
 		
-		MyGiftTipManager.LoadGuideDataFromDat(isNewDay);
-		myGuideManager.LoadGuideDataFromDat(isNewDay);
+		MyGiftTipManager.LoadGuideDataFromDat(isSameDay);
+		myGuideManager.LoadGuideDataFromDat(isSameDay);
 	}	
 	
 	public static void QuitGame()
