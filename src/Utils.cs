@@ -149,7 +149,7 @@ public static class Utils
 	}
 
 	/// <summary>
-	/// 名字颜色：自己绿色，敌方红色，首领(小类型3)橙色，NPC 黄色，其他白色
+	/// 名字颜色：自己绿色，敌方红色，首领橙色，NPC 黄色，其他白色
 	/// </summary>
 	public static Color GetNameColor(bool isLocal, EUnitType type, EMonsterType monsterType, bool sameCamp, int camp)
 	{
@@ -157,7 +157,7 @@ public static class Utils
 		{
 			return Color.green;
 		}
-		if (type == EUnitType.EMonster && (byte)monsterType == 3)
+		if (type == EUnitType.EMonster && monsterType == EMonsterType.EBoss)
 		{
 			return new Color(1f, 0.5f, 0f);
 		}
